@@ -1,0 +1,16 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty Start and Update hooks; this component adds no behaviour on its own.
+/// </summary>
+public class AFMonkey : MonoBehaviour {
+
+    private void Start () {
+        
+    }
+
+    private void Update () {
+        
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using RalmeVan;
+
+namespace ALDEDOR
+{
+	public class AR_daxiang : MonoBehaviour
+	{
+		private GameObject prefab_Model;
+
+		public AR_daxiang() {
+		}
+
+		System.Collections.IEnumerator Start ()
+		{
+			// Same wait as the other pages: the clone must be under the first child before the
+			// name lookup.
+			do {
+				yield return new WaitForEndOfFrame ();
+			} while (this.transform.GetChild (0).childCount <= 0);
+
+			BTFind xx = new BTFind (this.transform);
+			Transform xy = xx.FindByName (this.gameObject.name + "(Clone)", 0);
+
+			if (xy != null) {
+				prefab_Model = xy.transform.gameObject;
+				
+				this.GetComponent<RalmeVan.DrawBehaviour> ().OnTarShow += Showed;
+				this.GetComponent<RalmeVan.DIYTrackerHandle> ().OnForL += XQ_onforL;
+
+				// daxiang's Start plays its looping sound, so enabling it later decides when that
+				// sound begins.
+				prefab_Model.AddComponent<daxiang>();
+				prefab_Model.GetComponent<daxiang>().enabled = false;
+			}
+		}
+
+		void Showed(RalmeVan.DrawableTracker D, GameObject G)
+		{
+			// Resets to "anim0" on both show and loss so each appearance starts from the idle
+			// pose.
+			if (this.GetComponentInChildren<Animator> () != null) {
+				this.GetComponentInChildren<Animator> ().CrossFade ("anim0", 0.1f);
+			}
+			prefab_Model.GetComponent<daxiang>().enabled = true;
+		}
+		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
+			if(b == false){
+				if (this.GetComponentInChildren<Animator> () != null) {
+					this.GetComponentInChildren<Animator> ().CrossFade ("anim0", 0.1f);
+				}
+				prefab_Model.GetComponent<daxiang>().enabled = false;
+			}
+		}
+	}
+}

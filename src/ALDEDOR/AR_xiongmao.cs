@@ -1,0 +1,40 @@
+using UnityEngine;
+using RalmeVan;
+
+namespace ALDEDOR
+{
+	
+	public class AR_xiongmao : MonoBehaviour
+	{
+		
+		public AR_xiongmao() {
+		}
+		
+		private GameObject prefab_Model;
+		
+		System.Collections.IEnumerator Start ()
+		{
+			
+			// Waits frame by frame until the first child holds something, because the model clone
+			// is attached under it later; GetChild(0) throws if this object has no child at all.
+			do {
+				yield return new WaitForEndOfFrame ();
+			} while (this.transform.GetChild (0).childCount <= 0);
+			
+				BTFind xx = new BTFind (this.transform);
+				Transform xy = xx.FindByName (this.gameObject.name + "(Clone)", 0);
+			
+				if (xy != null) {
+					prefab_Model = xy.transform.gameObject;
+
+					// The SetBool is added switched off, so tapping does nothing until something
+					// enables it.
+					prefab_Model.AddComponent<SetBool> ();
+					prefab_Model.GetComponent<SetBool> ().enabled = false;
+				}
+			
+		}
+		
+		
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vuforia
+{    
+	/// <summary>
+	/// Empty subclass so the abstract Vuforia behaviour can be attached as a component.
+	/// </summary>
+	public class BackgroundPlaneBehaviour : BackgroundPlaneAbstractBehaviour
+	{
+	}
+}

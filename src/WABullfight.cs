@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty Start and Update hooks; this component adds no behaviour on its own.
+/// </summary>
+public class WABullfight : MonoBehaviour {
+
+    private void Start () {
+       
+    }
+    private void Update () {
+       
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; attaching it adds no logic.
+/// </summary>
+public class konglong_position : MonoBehaviour {
+
+}

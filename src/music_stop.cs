@@ -1,0 +1,28 @@
+using UnityEngine;
+using ALDEDOR;
+
+public class music_stop : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	/// <summary>
+	/// Receives tracker show and lost callbacks by name; the music_manager child is looked up each
+	/// time and skipped when absent.
+	/// </summary>
+	void Showed(RalmeVan.DrawableTracker D, GameObject G)
+	{
+		if(GetComponentInChildren<ALDEDOR.music_manager>()!=null){
+			GetComponentInChildren<ALDEDOR.music_manager>().enabled = true;
+		}
+	}
+	void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
+		// Only a lost page (false) disables the music manager; found is ignored here.
+		if(b == false){
+			if(GetComponentInChildren<ALDEDOR.music_manager>()!=null){
+				GetComponentInChildren<ALDEDOR.music_manager>().enabled = false;
+			}
+		}
+	}
+}
