@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
+public enum MatchCondition { Equals = 0, Contains = 1 }
+
 /// <summary>
 /// Breadth-first search over a transform tree; one queue is shared across calls, so an instance
 /// must not search reentrantly.
@@ -21,13 +23,15 @@ public class BTFind {
 	/// <summary>
 	/// Any st other than 0 or 1 behaves as exact match; returns null when nothing matches.
 	/// </summary>
-	public Transform FindByName(string objName,int st)//st:0精确查找,1模糊查找  
+	public Transform FindByName(string objName,int st = 0)//st:0精确查找,1模糊查找  
 	{
 		// Clearing drops leftovers from an earlier search that returned early.
 		queue.Clear ();
 		queue.Enqueue (root);
 		return search (queue, objName,st);
 	}
+	public Transform FindByName(string objName, MatchCondition st) { return FindByName(objName, (int)st); }
+	public Transform FindByName(string objName, bool fuzzy) { return FindByName(objName, fuzzy ? 1 : 0); }//false:精确查找
 	private Transform search(Queue q, string name,int st)  
 	{  
 		Transform t = (Transform)queue.Dequeue ();

@@ -42,7 +42,7 @@ namespace ALDEDOR
             {
                 // Loop is subscribed to the per-frame event only once, however often Init is
                 // called.
-                CoroutineWrapper.GetInstance().OnPerFrame += Loop;
+                CoroutineWrapper.Inst.OnPerFrame += Loop;
                 isInited = true;
             }
         }

@@ -7,8 +7,16 @@ using Vuforia;
 using mTexttool = RalmeVan.myTools;
 using mImgTool = RalmeVan.imgTools;
 
-namespace RalmeVan
+namespace RalmeVan.ARTexture
 {
+    /// <summary>
+    /// 一个显示绘本的Image Targe
+    /// </summary>
+    public class ARTransformTar
+    {
+        public TrackableBehaviour tar;
+        public GameObject[] objs;
+    }
     public class ARTexture : MonoBehaviour
     {
         public Camera cam;
@@ -37,14 +45,6 @@ namespace RalmeVan
             }
         }
 
-        /// <summary>
-        /// 一个显示绘本的Image Targe
-        /// </summary>
-        public class ARTransformTar
-        {
-            public TrackableBehaviour tar;
-            public GameObject[] objs;
-        }
         /// <summary>
         /// 设置绘本纹理
         /// </summary>
