@@ -128,7 +128,10 @@ namespace ALDEDOR
                     {
                         try
                         {
-                            req.CookieContainer.Add(req.RequestUri, c);
+                            // A cookie without a domain is one of this host.
+                            req.CookieContainer.Add(req.RequestUri, string.IsNullOrEmpty(c.Domain)
+                                ? new Cookie(c.Name, c.Value, string.IsNullOrEmpty(c.Path) ? "/" : c.Path, req.RequestUri.Host)
+                                : c);
                         }
                         catch (CookieException)
                         {
