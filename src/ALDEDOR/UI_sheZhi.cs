@@ -274,7 +274,7 @@ public void right_Button() {
 
 
 					}
-				}  else
+				}  else if (password1 != string.Empty)
 				{
 					
 					password_InputField.text = string.Empty;

@@ -10,5 +10,6 @@ for (int i = 0; i + 1 < args.Length; i += 2)
     else if (args[i] == "--res") res = args[i + 1];
 }
 using var server = StandInServer.Start(port, string.IsNullOrEmpty(res) ? null : res);
-Console.WriteLine($"listening on 127.0.0.1:{server.Port}");
+server.Log = Console.WriteLine;
+Console.WriteLine($"listening on 127.0.0.1:{server.Port}, res.example from {server.ResFolder}");
 Thread.Sleep(Timeout.Infinite);

@@ -12,9 +12,13 @@ using System.Threading.Tasks;
 public sealed class StandInServer : IDisposable
 {
     readonly TcpListener listener;
-    readonly string resFolder;
+    string resFolder;
     readonly HashSet<string> sessions = new HashSet<string>();
     public int Port { get; }
+    /// <summary>The folder served as res.example (a test may point it elsewhere for a while).</summary>
+    public string ResFolder { get => resFolder; set => resFolder = Path.GetFullPath(value); }
+    /// <summary>Told each request: method, URL and status.</summary>
+    public Action<string> Log;
 
     /// <summary>Listens on 127.0.0.1:port (0 picks a free port, see Port) serving res.example from resFolder.</summary>
     public static StandInServer Start(int port, string resFolder) => new StandInServer(port, resFolder ?? DefaultResFolder);
@@ -71,6 +75,7 @@ public sealed class StandInServer : IDisposable
         Reply r = uri.Host == "res.example" ? ResFile(uri)
             : (uri.Host == "api.example" || uri.Host == "project.example") && uri.AbsolutePath.StartsWith("/mojing/index.php") ? Php(uri, body, cookie)
             : new Reply(404, "text/plain", "no such host: " + uri.Host);
+        Log?.Invoke($"{start[0]} {uri} {r.Status}");
         var head = new StringBuilder($"HTTP/1.1 {r.Status} {(r.Status == 200 ? "OK" : "Not Found")}\r\nContent-Type: {r.Type}\r\nContent-Length: {r.Body.Length}\r\nConnection: close\r\n");
         if (r.SetCookie != null) head.Append("Set-Cookie: " + r.SetCookie + "\r\n");
         Write(ns, Encoding.ASCII.GetBytes(head.Append("\r\n").ToString()));

@@ -331,6 +331,9 @@ namespace UnityEngine
                 return;
             }
             c.m_done = true;
+            // A coroutine waiting on this one resumes now, in the same frame, as in Unity.
+            foreach (Coroutine w in s_coroutines.ToArray())
+                if (w.m_wait == c && !w.m_done && Object.IsAlive(w.m_owner) && w.m_owner.m_gameObject.activeInHierarchy) Step(w);
         }
     }
 }

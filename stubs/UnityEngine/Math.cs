@@ -50,7 +50,7 @@ namespace UnityEngine
         public string ToString(string f) => "(" + MathFmt.F(x, f) + ", " + MathFmt.F(y, f) + ")";
     }
 
-    public struct Vector3
+    [System.Serializable] public struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }

@@ -19,6 +19,7 @@ namespace UnityEngine
             Resources.cache.Clear();
             Shader.found.Clear();
             PlaceholderForm.types.Clear();
+            AssetBundle.loaded.Clear();
             AudioListener.volume = 1f;
         }
     }
@@ -61,6 +62,8 @@ namespace UnityEngine
                     {
                         if (w == "inactive") inactive.Add(go);
                         else if (w.StartsWith("tag=")) go.tag = w.Substring(4);
+                        else if (w.StartsWith("pos=")) { float[] p = w.Substring(4).Split(',').Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); go.transform.localPosition = new Vector3(p[0], p[1], p[2]); }
+                        else if (w.StartsWith("shader=")) go.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find(w.Substring(7))) { name = w.Substring(7) };
                         else if (w != "Transform") go.AddComponent(FindType(w));
                     }
                 }
@@ -322,7 +325,9 @@ namespace UnityEngine
                 bundleRead = true;
                 if (data == null || err != null) return null;
                 var assets = PlaceholderForm.ParseBundle(Encoding.UTF8.GetString(data));
-                if (assets.Count > 0) bundle = new AssetBundle(assets) { name = Path.GetFileName(url) };
+                string bname = Path.GetFileName(url);
+                if (assets.Count > 0 && !AssetBundle.loaded.Add(bname)) Debug.LogError("The AssetBundle '" + url + "' can't be loaded because another AssetBundle with the same files is already loaded.");
+                else if (assets.Count > 0) bundle = new AssetBundle(assets) { name = bname };
                 else Debug.LogError("The AssetBundle '" + url + "' can't be loaded because it is not a valid AssetBundle.");
                 return bundle;
             }
@@ -333,6 +338,8 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
+        /// <summary>Names of the bundles loaded and not yet unloaded: Unity refuses a second load of a loaded bundle.</summary>
+        internal static readonly HashSet<string> loaded = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         readonly List<KeyValuePair<string, Object>> assets;
         bool unloaded;
         internal AssetBundle(List<KeyValuePair<string, Object>> assets) { this.assets = assets; }
@@ -355,6 +362,7 @@ namespace UnityEngine
 
         public void Unload(bool unloadAllLoadedObjects)
         {
+            if (!unloaded) loaded.Remove(name);
             unloaded = true;
             if (unloadAllLoadedObjects)
                 foreach (var kv in assets) Object.DestroyImmediate(kv.Value, true);
