@@ -46,9 +46,6 @@ public class Show
 		return index;
 	}
 	
-	/// <summary>
-	/// Entries that ShowGUI left empty are returned as null.
-	/// </summary>
 	public string GetNext()
 	{
 		

@@ -6,16 +6,13 @@ public class ShowGUI : MonoBehaviour {
     //显示名字列表，从文件加载导入进去
     public static string[] names;
     void Start () {
-        // Fixed at 40 slots, so more than 40 prefabs in XQ_Show would overflow the array. With
-        // fewer, the rest stay null and are still part of the cycle.
-        names = new string[40];
         GameObject[] objs = Resources.LoadAll<GameObject>("XQ_Show");
+        names = new string[objs.Length];
         for (int i = 0; i < objs.Length;i++)
         {
             names[i] = "XQ_Show/" + objs[i].name;
         }
-		// The first model shown comes from GetLast, so from index 0 it wraps to the final slot,
-		// which may be null.
+		// The first model shown comes from GetLast, so from index 0 it wraps to the final slot.
 		StartCoroutine(CacheLoader.GetInstance().Load(Show.GetInstance().GetLast(),  CacheLoader.LoadType.Resources, delegate(object obj) {
 			cur = (Instantiate(obj as UnityEngine.Object) as GameObject);
 		}));

@@ -104,13 +104,12 @@ public class hongtailang : MonoBehaviour
                     x = Random.Range(0, 3);
                     if (GetComponentInChildren<Animator>())
                     {
-                        // If the roll equals the state already showing, the pot for the first roll
-                        // is shown and a second roll picks the animation, so pot and animation can
-                        // differ; the coroutine and voice line then use the second roll.
+                        // If the roll equals the state already showing, a second roll picks the dish;
+                        // pot, animation, coroutine and voice line all use that second roll.
                         if (GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName(anim[x]))
                         {
-                            guo_cai[x].SetActive(true);
                             x = Random.Range(0, 3);
+                            guo_cai[x].SetActive(true);
                             GetComponentInChildren<Animator>().CrossFade(anim[x], 0.0f);
                         }
                         else

@@ -15,7 +15,7 @@ using UnityEngine.UI;
 
 string data = Environment.GetEnvironmentVariable("START_DATA") ?? Path.Combine(Path.GetTempPath(), "ralmevan-start");
 bool fresh = false, tapOnFail = false;
-float seconds = 120;
+float seconds = 600;
 for (int i = 0; i < args.Length; i++)
     switch (args[i])
     {

@@ -110,7 +110,7 @@ public class ARShowTests : TestHost
         Assert.Null(O("Scale_add"));                 // no page in view
 
         Host.Click(O("Exit_Button")); Host.Frame();
-        Assert.Equal("shouye", Host.LoadedLevels[^1]);
+        Assert.Equal("shouYe", Host.LoadedLevels[^1], ignoreCase: true); // Unity level names ignore case
         Assert.Equal(0, AR_Show.load_num);
         Assert.Empty(Host.Exceptions);
     }
@@ -163,7 +163,7 @@ public class ARShowTests : TestHost
         Assert.Equal("new_kongque_peiyue_0", Clip(L.BG));
         Assert.Equal("new_kongque_texiao(Clone)", Glob_Showed.music_texiao.name);
         Host.Run(1f); PageHost.TapModel(t); Host.Frame();
-        Assert.Null(music_manager.TeXiao);           // no tap while the music plays
+        Assert.True(music_manager.TeXiao == null);  // no tap while the music plays
         Host.Run(3.5f); PageHost.TapModel(t); Host.Run(0.2f);
         Assert.StartsWith("new_kongque_peiyue_", Clip(L.BG));
         var fx = music_manager.TeXiao;

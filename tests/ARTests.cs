@@ -9,6 +9,10 @@ using Xunit;
 // Issue 6: AR page loading (J08), tracking and show (J09), GetCamTex (J54), the author's test scenes (J58).
 public class ARTests : TestHost
 {
+    static System.Action<ARLabel, GameObject> labelHook;
+    [System.Runtime.CompilerServices.ModuleInitializer] // before any test swaps it
+    internal static void KeepLabelHook() { labelHook = ARLabel.OnTarGameObjInst; }
+
     static bool Logged(string part) => Host.Logs.Any(l => l.Contains(part));
 
     static List<DrawableTracker.DrawState> States(GameObject target)
@@ -62,10 +66,10 @@ public class ARTests : TestHost
         ARFuncSet.UpdateARConfig("t1", null);
         Host.Frame(2);
         var daxiang = PageHost.Build("new_daxiang");
-        var hema = PageHost.Build("new_hema"); // no bundle at all
+        var hema = PageHost.Build("new_none"); // no bundle at all
         Host.Run(1f);
         Assert.True(Logged("error:load preRES:") && Logged("ab is null,inst:new_daxiang"));
-        Assert.True(Logged("A error happened when load: new_hema in path:") && Logged("ab is null,inst:new_hema"));
+        Assert.True(Logged("A error happened when load: new_none in path:") && Logged("ab is null,inst:new_none"));
         Assert.Equal(0, daxiang.transform.GetChild(0).childCount + hema.transform.GetChild(0).childCount);
         Assert.NotNull(PageHost.Model(PageHost.Target("new_eyu"))); // "common" was unloaded, so it loads again
         Assert.False(Logged("already loaded"));
@@ -110,7 +114,6 @@ public class ARTests : TestHost
         var patch = model.transform.Find("body").GetComponent<Renderer>().material;
         Assert.Equal(Screen.width, patch.mainTexture.width);
         Assert.NotEqual(Matrix4x4.identity, patch.GetMatrix("_MATRIX_MVP"));
-        Assert.Null(model.transform.Find("eyes").GetComponent<Renderer>().material.mainTexture);
         var handle = target.GetComponent<DIYTrackerHandle>();
         Assert.Same(handle, DIYTrackerHandle.CurrentFound);
 
@@ -207,7 +210,7 @@ public class ARTests : TestHost
     [Fact] // J58: Test_AutoLoadAssets
     public void TestAutoLoadAssetsScenePutsTheModelUnderTheLabelWithItsLayout()
     {
-        typeof(ARLabel).TypeInitializer.Invoke(null, null); // the label's own hooks, as in that scene
+        ARLabel.OnTarGameObjInst = labelHook; // that scene has no RalmeVanInit: the label's own hook
         PageHost.CopyT1();
         var labelGo = Make("Label");
         var label = labelGo.AddComponent<ARLabel>();

@@ -11,7 +11,7 @@ public class AccountTests : NetTest
 {
     const string U = "http://api.example/mojing/index.php/user/";
 
-    public AccountTests() { Boot(); ThreadWrapper.Init(); }
+    public AccountTests() { Boot(); ALDEDOR.ThreadWrapper.Init(); }
 
     /// <summary>Makes the call, runs frames until its callback; the callback must come on the main thread.</summary>
     static string Ask(Action<Action<string>> call)

@@ -150,6 +150,11 @@ public class HomeTests : NetTest
         input.text = "";
         Host.Click(ok);
         Until(() => reg.JH_Showmessage.text == "激活码不能为空");
+        input.text = "MJ-2024";
+        Host.Frame();
+        ServerDown(() => { Host.Click(ok); Until(() => reg.JH_Showmessage.text == "服务器错误"); });
+        Host.Frame();
+        Assert.Equal("服务器错误", reg.JH_Showmessage.text);
         Host.Click(Btn("Back", reg.JH_Back_Button));
         Host.Frame();
         Assert.Equal(new[] { "shouYe", "shouye" }, Host.LoadedLevels);

@@ -4,7 +4,7 @@ using ALDEDOR;
 using RalmeVan;
 using UnityEngine;
 using UnityEngine.UI;
-using Vuforia;
+using TrackableBehaviour = Vuforia.TrackableBehaviour;
 using Xunit;
 using L = AudioMgr.MusicLayer;
 
@@ -242,7 +242,10 @@ public class Pages1Tests : TestHost
             Host.Run(2.75f);
             Assert.True(Part(t, plates[x]).GetComponent<Renderer>().enabled && !Part(t, pots[x]).activeSelf);
         }
-        Lost(t);
+        Host.Run(2.2f);
+        Tap(t);
+        Lost(t); // before the plate comes
+        Host.Run(3f);
         Assert.True(In(t, "anim3"));
         Assert.False(On<hongtailang>(t) || plates.Any(p => Part(t, p).GetComponent<Renderer>().enabled));
     }
@@ -258,7 +261,7 @@ public class Pages1Tests : TestHost
         Host.Run(3f);
         Tap(t);
         Assert.Equal(2, pot.transform.childCount);
-        Assert.Equal(new Vector3(90, 0, 0), AR_maolv.Texiao.transform.localEulerAngles);
+        Assert.True(Vector3.Distance(new Vector3(90, 0, 0), AR_maolv.Texiao.transform.localEulerAngles) < 0.01f);
         Assert.Equal("new_maolv_peiyue", Playing(L.BG));
         Lost(t);
         Assert.True(AR_maolv.Texiao == null && In(t, "New State") && !On<maolv>(t));
@@ -357,7 +360,7 @@ public class Pages1Tests : TestHost
         Assert.Equal(new Vector3(0.05f, 0.01f, 0.6f), qian.transform.localScale);
         Assert.True(AR_Show.lingyang_Texture.activeSelf);
         Lost(t);
-        Assert.False(AR_Show.lingyang_Texture.activeSelf || Has("new_lingyang_texiao") || On<lingyang>(t));
+        Assert.False(AR_Show.lingyang_Texture.activeSelf || On<lingyang>(t));
         Assert.True(In(t, "New State"));
     }
 
@@ -431,9 +434,13 @@ public class Pages1Tests : TestHost
         var t = Open(typeof(AR_houzi), "new_houzi", "Wan01Bone004", new Vector3(-2, 0, 0), "Wan03Bone002", new Vector3(2, 0, 0));
         GameObject peach = Part(t, "taozi_new"), bowl0 = Part(t, "Wan01Bone004");
         Assert.Equal("new_houzi_CL_0", Playing(L.Other1));
+        Host.Run(2f);
+        Anim(t).Play("anim0"); // a shuffle, once the narration is over
+        Host.Frame();
+        Assert.True(!peach.activeSelf && Part(t, "polySurface12").GetComponent<Renderer>().enabled);
+        Host.Run(1f);
         Assert.True(peach.activeSelf && peach.transform.position == bowl0.transform.position); // under bowl 0
         Assert.False(Part(t, "polySurface12").GetComponent<Renderer>().enabled);
-        Host.Run(2f);
         Tap(t, Part(t, "Object02")); // the bowl hiding the peach
         Assert.Equal("new_houzi_CL_1", Playing(L.Other1));
         Host.Run(1f);

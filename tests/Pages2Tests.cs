@@ -135,7 +135,7 @@ public class Pages2Tests : TestHost
         var m = PageHost.Model(t);
         var kt = m.GetComponent<kong_test>();
         Assert.False(kt.enabled);
-        PageHost.Found(t, 1.2f);
+        PageHost.Found(t, 1.7f);
         Assert.True(kt.enabled);
         Assert.True(An(m).GetBool("konglong"));
         Assert.Equal("new_konglong_peiyue", Clip(L.BG));
@@ -214,6 +214,345 @@ public class Pages2Tests : TestHost
         Assert.True(In(m, "New State"));
         Assert.False(m.GetComponent<gongfugou_new>().enabled);
         Assert.True(gou_texiao.Texiao == null);                 // the dog's effect goes with the page
+        NoErrors();
+    }
+
+    [Fact]
+    public void J39_Caravan()
+    {
+        var t = Page<AR_dapengche>("new_dapengche");
+        var m = PageHost.Model(t);
+        var wagon = Part(t, "D_dapengche");
+        var old = Make("wagon", null, typeof(Animator)).AddComponent<daPengChe>();   // the older script, wired to the page
+        old.draw = t.GetComponent<DrawBehaviour>(); old.diy = t.GetComponent<DIYTrackerHandle>();
+        var lion = Make("shizi", null, typeof(Animator));
+        PageHost.Found(t);
+        Assert.True(In(wagon, "anim0"));
+        Assert.Equal("new_dapengche_CL", Clip(L.Other1));
+        Assert.Equal("new_dapengche_peiyue_0", Clip(L.BG));
+        Host.Run(3f);
+        Tap(t);
+        Assert.True(In(old.gameObject, "anim0") && In(lion, "shiZi_anim0"));
+        Host.Run(0.2f);
+        Assert.StartsWith("new_dapengche_peiyue_", Clip(L.BG));
+        Assert.Equal("new_dapengche_CL", Clip(L.Other1));
+        PageHost.Lost(t);
+        Assert.True(In(wagon, "New State"));
+        Assert.False(m.GetComponent<dapengche_new>().enabled);
+        Assert.True(In(old.gameObject, "anim2") && In(lion, "shiZi_anim1"));
+        NoErrors();
+    }
+
+    // DZ_Canvas with the win/lose buttons and result images, as AR_Show finds and hides it.
+    static GameObject Canvas(string suffix)
+    {
+        var dz = Make("DZ_Canvas");
+        foreach (var n in new[] { "Win_Button", "Lost_Button" }) Make(n + suffix, dz.transform, typeof(UnityEngine.UI.Image), typeof(Button));
+        foreach (var n in new[] { "D_you_win", "D_you_lost" }) Make(n + suffix, dz.transform, typeof(UnityEngine.UI.Image));
+        return dz;
+    }
+
+    [Fact]
+    public void J40_Bullfight()
+    {
+        AR_Show.DZ_Canvas = Canvas("");
+        AR_Show.DZ_Canvas.SetActive(false);
+        var t = Page<AR_niu>("new_niu");
+        GameObject bull = Part(t, "D_niu"), cowboy = Part(t, "DD_niuzai");
+        PageHost.Found(t);
+        Assert.True(AR_Show.DZ_Canvas.activeSelf);
+        Host.Frame(3);
+        Host.Click(Find("Win_Button"));                         // the player bets on the cowboy
+        Assert.Equal(Part(t, "niu_position").transform, niu_niu.Texiao.transform.parent);
+        Assert.False(niu_niu.Lost_button.activeSelf);
+        Assert.True(In(bull, "anim0") && In(cowboy, "anim2"));
+        Assert.True(cowboy.GetComponent<BoxCollider>().enabled);
+        Host.Run(0.2f);
+        Assert.Equal("new_niu_CL_0", Clip(L.Other2));
+        UnityEngine.Random.InitState(1);
+        Meet(Part(t, "Bip001_HeadNub_Niu"), cowboy);            // the horns reach the cowboy
+        Assert.True(In(cowboy, "anim3"));                       // he wins
+        Host.Run(1f);
+        Assert.True(niu_niu.Lost_button.activeSelf);
+        Assert.True(niu_niu.You_win.GetComponent<UnityEngine.UI.Image>().enabled);
+        var heard = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < 150; i++) { Host.Frame(); if (Clip(L.Other2) is string c && !heard.Contains(c)) heard.Add(c); }
+        Assert.Equal(new[] { "new_niu_CL_0", "Success" }, heard);
+        Host.ClickMouse(Vector3.zero); Host.Frame();            // a tap while the button is selected: niu_texiao only logs
+        Assert.Equal("当前触摸在UI上", Host.Logs.Last());
+        PageHost.Lost(t);
+        Assert.False(cowboy.GetComponent<niu_niuzai>().enabled);
+        Assert.False(AR_Show.DZ_Canvas.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J40_BullfightNew()
+    {
+        var ui = Canvas("_new").AddComponent<AR_niu_UI>();
+        var t = Page<AR_niu_new>("new_niu");
+        GameObject bull = Part(t, "D_niu"), cowboy = Part(t, "DD_niuzai");
+        Assert.False(AR_niu_UI.niu_win_Button.activeSelf);
+        PageHost.Found(t);
+        Assert.True(AR_niu_UI.niu_win_Button.activeSelf && AR_niu_UI.niu_lose_Button.activeSelf);
+        Assert.True(In(bull, "anim1") && In(cowboy, "anim2"));
+        ui.niuzai_button();                                     // the scene's button calls it
+        Assert.True(In(bull, "anim0"));
+        Host.Run(0.2f);
+        Assert.Equal("new_niu_CL_0", Clip(L.Other2));
+        UnityEngine.Random.InitState(2);
+        Meet(Part(t, "Bip001_HeadNub_Niu"), cowboy);
+        Assert.True(In(cowboy, "anim4"));                       // he loses
+        Assert.True(AR_niu_UI.niu_lose_image.activeSelf);
+        Assert.False(cowboy.GetComponent<BoxCollider>().enabled);
+        PageHost.Lost(t);
+        Assert.False(AR_niu_UI.niu_win_Button.activeSelf || AR_niu_UI.niu_lose_image.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J41_Cowboy()
+    {
+        var t = Page<AR_niuzai>("new_niuzai");
+        var m = PageHost.Model(t);
+        PageHost.Found(t);
+        Assert.True(In(m, "anim0"));
+        Assert.Equal(Part(t, "niuzai_texiao").transform.position, niuZai_texiao.Texiao.transform.position);
+        Host.Run(3.4f);
+        Assert.Equal("new_niuzai_CL_0", Clip(L.Other1));
+        Host.Run(2f);
+        Tap(t);
+        bool shot = In(m, "anim0");
+        Assert.True(shot || In(m, "anim1"));
+        Host.Run(3.35f);
+        Assert.Equal(shot ? "new_niuzai_CL_0" : "new_niuzai_CL_1", Clip(L.Other1));
+        PageHost.Lost(t);
+        Assert.True(In(m, "New State"));
+        Assert.False(m.GetComponent<niuZai_texiao>().enabled);
+        Assert.True(niuZai_texiao.Texiao == null);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J41_WACowboy()
+    {
+        var cb = Make("cowboy", null, typeof(AudioSource), typeof(AudioSource), typeof(Animator), typeof(WACowboy));
+        Host.Frame(5);
+        var an = An(cb);
+        Assert.True(an.GetBool("Succes") != an.GetBool("false"));
+        Assert.Equal(an.GetBool("Succes"), an.GetBool("FireGun"));   // the success act fires the gun at once
+        an.SetBool("Succes", false); an.SetBool("false", false);
+        Host.SetTouches(new Touch { phase = TouchPhase.Began });
+        Host.Frame(3);
+        Assert.Equal(an.GetBool("FireGun"), an.GetBool("Succes") || an.GetBool("false"));  // a tap replays once the gun fired
+        NoErrors();
+    }
+
+    [Fact]
+    public void J42_Horse()
+    {
+        var t = Page<AR_ma>("new_ma");
+        GameObject horse = Part(t, "MA"), rider = Part(t, "NiuZAI");
+        PageHost.Found(t);
+        Assert.Equal("new_ma_mati2", Clip(L.Other2));
+        Assert.False(Part(t, "ma_niuzai_qiang").GetComponent<MeshRenderer>().enabled);
+        Tap(t, horse.transform.GetChild(0).gameObject);
+        Assert.True(In(horse, "anim1"));
+        Host.Run(0.2f);
+        Assert.Equal("new_ma_yinxiao", Clip(L.BG));
+        Meet(Part(t, "Bip001 L Toe001"), rider);               // the hoof kicks the cowboy
+        Assert.True(An(rider).GetBool("next"));
+        Assert.NotNull(Find("mA_texiao(Clone)"));
+        Host.Run(0.2f);
+        Assert.False(An(rider).GetBool("next"));
+        PageHost.Lost(t);
+        Assert.False(rider.GetComponent<ma_niuzai>().enabled || PageHost.Model(t).GetComponent<ma_new>().enabled);
+        Assert.Null(Clip(L.Other2));
+        NoErrors();
+    }
+
+    [Fact]
+    public void J43_GopherWhack()
+    {
+        var t = Page<AR_tuboshu>("new_tuboshu");
+        GameObject gopher = Part(t, "tuboshu_scripts"), hammer = Part(t, "tuboshu_Chuizi");
+        PageHost.Found(t);
+        Host.Run(2.1f);                                         // the gopher jumped to a hole
+        Assert.Contains(gopher.transform.position, Enumerable.Range(1, 6).Select(i => Part(t, "Position" + i).transform.position));
+        Tap(t, gopher);
+        Assert.NotNull(Find("tuboshu_texiao(Clone)"));
+        Assert.NotNull(hammer.GetComponent<iTween>());          // the hammer swings
+        Host.Run(0.15f);
+        Assert.Equal("new_tuboshu_CL_1", Clip(L.Other1));
+        Assert.Equal("new_tuboshu_yinxiao", Clip(L.BG));
+        Host.Run(2f);
+        Tap(t, Part(t, "dimian"));                              // a miss on the ground
+        Host.Run(0.15f);
+        Assert.Null(Clip(L.Other1));
+        Assert.Equal("new_tuboshu_CL_0", Clip(L.Other2));
+        PageHost.Lost(t);
+        Assert.False(gopher.GetComponent<tuboshu_test>().enabled);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J43_SquirrelWhack()
+    {
+        for (int i = 1; i <= 6; i++) Make("Cube (" + i + ")").transform.position = new Vector3(i * 2, 0, 0);
+        var hammer = Make("3D_Chuizi");
+        Make("ground", null, typeof(BoxCollider)).tag = "tile";
+        Make("round", null, typeof(tuboshu));
+        Host.Run(1.6f);
+        var squirrel = tuboshu.songShu;
+        Assert.NotNull(squirrel);                               // a squirrel came up on a cube
+        Host.ClearSelection(); Host.ClickMouse(Camera.main.WorldToScreenPoint(squirrel.transform.position)); Host.Frame();
+        Host.Run(0.1f);
+        Assert.InRange(hammer.transform.eulerAngles.z, 300f, 359.9f);   // half-way the swing still winds back (easeInBack)
+        Host.Frame(2);
+        Assert.True(squirrel == null);                          // hit
+        Host.Run(1.6f);
+        Assert.NotNull(tuboshu.songShu);                        // the next one
+        NoErrors();
+    }
+
+    [Fact]
+    public void J44_Cheetah()
+    {
+        var t = Page<AR_liebao>("new_liebao");
+        GameObject cat = Part(t, "LT_liebao"), bird = Part(t, "LT_tuTengNiao"), meat = Part(t, "rou"), held = Part(t, "Box001");
+        PageHost.Found(t, 1.2f);
+        Assert.True(held.GetComponent<MeshRenderer>().enabled && !meat.GetComponent<MeshRenderer>().enabled);
+        Assert.True(cat.GetComponent<SetBool>().enabled && bird.GetComponent<tuTengNiao_Texiao>().enabled);
+        An(cat).CrossFade("anim0", 0);                          // the run starts (its controller on "next")
+        Host.Run(0.2f);
+        Assert.Equal("new_liebao_chuqi", Clip(L.Name));         // "_pao" is asked for too, and dropped by the Skip after it
+        Host.Run(1f);
+        Assert.Null(Clip(L.Name));                              // the run is over: the layer is cleared
+        Host.Run(1f);
+        Tap(t, cat);
+        Assert.Equal(Part(t, "liebao_texiao").transform, liebao_Texiao.TeXiao.transform.parent);
+        Assert.Equal(Part(t, "tutengniao_texiao").transform.position, tuTengNiao_Texiao.TeXiao.transform.position);
+        Assert.True(An(cat).GetBool("next") && An(bird).GetBool("next"));
+        Host.Run(0.2f);
+        Assert.Equal("new_tutengniao_leisheng", Clip(L.BG));
+        Assert.Equal("new_tutengniao_chibang", Clip(L.Other2));
+        Meet(Part(t, "Rou_Box001"), meat);                      // the bird takes the meat
+        Assert.True(meat.GetComponent<MeshRenderer>().enabled && !held.GetComponent<MeshRenderer>().enabled);
+        Host.Run(0.2f);
+        Assert.Equal("new_liebao_CL", Clip(L.Other1));
+        An(cat).CrossFade("anim0", 0); An(bird).CrossFade("anim0", 0);
+        PageHost.Lost(t);
+        Assert.False(cat.GetComponent<SetBool>().enabled || bird.GetComponent<SetBool>().enabled || meat.GetComponent<liebao_tutengniao>().enabled);
+        Assert.True(In(cat, "New State") && In(bird, "New State"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void J45_TotemBird()
+    {
+        var t = Page<AR_tuTengniao>("new_tutengniao");
+        var m = PageHost.Model(t);
+        Assert.False(m.GetComponent<SetBool>().enabled);
+        PageHost.Found(t);
+        Host.Run(1f);
+        Tap(t);
+        Assert.Equal(Part(t, "tutengniao_texiao_niao").transform.position, tuTengNiao_Texiao.TeXiao.transform.position);
+        Host.Run(0.2f);
+        Assert.Equal("new_tutengniao_leisheng", Clip(L.BG));
+        Assert.Equal("new_tutengniao_chibang", Clip(L.Other2));
+        Host.Run(1f);
+        Assert.Equal("new_tutengniao_jiao", Clip(L.BG));        // queued after the thunder
+        An(m).CrossFade("anim0", 0);
+        PageHost.Lost(t);
+        Assert.False(m.GetComponent<tuTengNiao_Texiao>().enabled);
+        Assert.True(In(m, "New State"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void J46_Pharaoh()
+    {
+        var t = Page<AR_falao_new>("new_falao");
+        GameObject pharaoh = Part(t, "faLao_1"), lid = Part(t, "bengdai");
+        var fx = Part(t, "falao_texiao");
+        Assert.False(fx.activeSelf || Part(t, "Falao_Bengdai").activeSelf);
+        PageHost.Found(t);
+        Assert.True(In(pharaoh, "anim0"));
+        Assert.True(lid.GetComponent<AR_falao_obj>().enabled);
+        var ev = pharaoh.GetComponent<Falao_kongzhi>();          // the animation's events
+        ev.falao_up();
+        Assert.True(lid.GetComponent<MeshRenderer>().enabled);
+        Host.Run(0.2f);
+        Assert.Equal("new_falao_guancaiqi", Clip(L.BG));
+        ev.texiao_show();
+        Assert.True(fx.activeSelf);
+        Host.Run(0.2f);
+        Assert.Equal("new_falao_guancaikai", Clip(L.Introduce));
+        ev.texiao_hide();
+        Assert.False(fx.activeSelf);
+        Assert.Null(Clip(L.Introduce));
+        Host.Run(1f);
+        Tap(t, lid); Host.Frame();                              // the lid is tapped: the pharaoh rises
+        Assert.True(In(pharaoh, "anim2"));
+        ev.bengdai_show();
+        Assert.True(AR_falao_obj.isBengdai && Part(t, "Falao_Bengdai").activeSelf && !lid.GetComponent<MeshRenderer>().enabled);
+        ev.falao_yinxiaoBu();
+        Host.Run(2.2f);
+        Tap(t, lid);                                            // the bandage is tapped
+        Assert.True(In(pharaoh, "New State 0"));
+        Assert.False(AR_falao_obj.isBengdai);
+        PageHost.Lost(t);
+        Assert.False(lid.GetComponent<AR_falao_obj>().enabled);
+        Assert.True(An(pharaoh).GetBool("last"));
+        Host.Run(0.2f);
+        Assert.False(An(pharaoh).GetBool("last"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void J46_Anim()
+    {
+        var lid = Make("bengdai");
+        var falao = Make("falao(Clone)", null, typeof(Animator), typeof(Anim));
+        Host.Frame();
+        lid.SetActive(false);
+        Host.ClickMouse(Vector3.zero); Host.Frame();
+        Assert.True(In(falao, "anim0") && lid.activeSelf);
+        Host.Run(1f);
+        Host.ClickMouse(Vector3.zero); Host.Frame();
+        Host.Run(1.4f);
+        Assert.False(lid.activeSelf);
+        NoErrors();
+    }
+
+    [Theory]
+    [InlineData("new_banma", typeof(AR_banma))]
+    [InlineData("new_laohu", typeof(AR_laohu))]
+    [InlineData("new_shizi", typeof(AR_shizi))]
+    [InlineData("new_xingxing", typeof(AR_xingxing))]
+    [InlineData("new_xiniu", typeof(AR_xiniu))]
+    [InlineData("new_xiongmao", typeof(AR_xiongmao))]
+    [InlineData("new_changjinglu", typeof(AR_changjinglu))]
+    public void J47_TapForNext(string page, Type script)
+    {
+        var t = PageHost.Target(page);
+        t.AddComponent(script); t.AddComponent<All_prefab>();
+        t.transform.SetParent(concert); concert.Find(page).SetParent(null);
+        Host.Frame(3);
+        var m = PageHost.Model(t);
+        Assert.False(m.GetComponent<SetBool>().enabled);
+        PageHost.Found(t, 1.7f);
+        Assert.True(m.GetComponent<SetBool>().enabled);
+        Assert.Equal(page + "_peiyue", Clip(L.BG));
+        Assert.NotNull(Find(page + "_texiao(Clone)"));
+        Host.Run(3f);
+        Tap(t);
+        Assert.True(An(m).GetBool("next"));
+        Host.Frame(2);
+        Assert.False(An(m).GetBool("next"));
+        PageHost.Lost(t);
+        Assert.False(m.GetComponent<SetBool>().enabled);
+        Assert.Null(Find(page + "_texiao(Clone)"));
         NoErrors();
     }
 }

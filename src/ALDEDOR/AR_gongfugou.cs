@@ -71,8 +71,8 @@ namespace ALDEDOR
                     // Returns the animator to its idle "New State" with a 0.1 second blend.
                     GetComponentInChildren<Animator>().CrossFade("New State", 0.1f);
                 }
-                // This clears the shared effect object held statically by ElleDor_XiongDa_texiao.
-                Destroy(ElleDor_XiongDa_texiao.Texiao);
+                // This clears the shared effect object held statically by gou_texiao.
+                Destroy(gou_texiao.Texiao);
                 prefab_Model.GetComponent<gongfugou_new>().enabled = false;
             }
         }

@@ -154,9 +154,8 @@ namespace ALDEDOR
                     GetComponentInChildren<Animator>().CrossFade("anim3", 0.1f);
                 }
                 
-                // The routine is taken from a newly created instance and was never started by this
-                // object.
-                StopCoroutine(hafdf.wait());
+                // Stops the pending plate reveal, so no plate shows after the page is gone.
+                prefab_Model.GetComponent<hongtailang>().StopAllCoroutines();
             }
         }
     }

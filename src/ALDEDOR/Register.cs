@@ -101,6 +101,7 @@ namespace ALDEDOR
             }
             else
             {
+                JH_Code_Input.text = string.Empty;
                 JH_Showmessage.text = "服务器错误";
             }
 

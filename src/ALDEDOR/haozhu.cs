@@ -99,10 +99,10 @@ namespace ALDEDOR
             // Values 0 to 5 lose and 6 to 9 win, so 6 of 10 taps give "Failure".
             if(x <= 5)
             {
-                music_manager_elledor_new.Win_or_Lost("Failure", AudioMgr.MusicLayer.Other2);
+                music_manager_elledor_new.Win_or_Lost("Failure", AudioMgr.MusicLayer.Other2, AudioMgr.MusicPlayType.Qeuen);
             } else
             {
-                music_manager_elledor_new.Win_or_Lost("Success", AudioMgr.MusicLayer.Other2);
+                music_manager_elledor_new.Win_or_Lost("Success", AudioMgr.MusicLayer.Other2, AudioMgr.MusicPlayType.Qeuen);
             }
         }
 

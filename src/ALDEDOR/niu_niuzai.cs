@@ -39,7 +39,7 @@ namespace ALDEDOR
             }
                 StartCoroutine(wait());
                 music_manager_elledor_new.CL_EL_yinxiao_peiyue(music_load.yinxiao_cl, "_CL_1");
-                music_manager_elledor_new.Win_or_Lost("Failure", AudioMgr.MusicLayer.Other2);
+                if (x != 0) music_manager_elledor_new.Win_or_Lost("Failure", AudioMgr.MusicLayer.Other2);
                 niuzai_new.GetComponentInChildren<BoxCollider>().enabled = false;
         }
     }

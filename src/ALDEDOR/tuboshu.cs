@@ -38,9 +38,6 @@ namespace ALDEDOR
             // Start runs every frame, so the cubes and hammer are found again by name each frame.
             Start();
             int s = UnityEngine.Random.Range(0, 6);
-            // The timer only advances while a squirrel exists, so spawning needs songShu already
-            // set elsewhere.
-            if (songShu != null)
             {
                 mytime += Time.deltaTime;
             }
@@ -49,8 +46,8 @@ namespace ALDEDOR
             if (mytime > songshu_speed)
             {
                 Destroy(songShu);
-                Debug.Log(songShu.name);
                 songShu = (GameObject)Instantiate(Resources.Load("XQ_Resources/Western_Adventure/Tuboshu/songshu"));
+                Debug.Log(songShu.name);
                 songShu.transform.position = ps[s].transform.position;
 
                 mytime = 0;
@@ -75,7 +72,7 @@ namespace ALDEDOR
                         {
                             // The swing rotates to 80 degrees over chuzi_speed, and wait() brings
                             // it back to 0 after the same delay.
-                            iTween.RotateTo(target, iTween.Hash("z", 80, "time", chuzi_speed, "easytype", iTween.EaseType.easeInBack));
+                            iTween.RotateTo(target, iTween.Hash("z", 80, "time", chuzi_speed, "easetype", iTween.EaseType.easeInBack));
                             StartCoroutine(wait());
                         }
                     }
@@ -91,7 +88,7 @@ namespace ALDEDOR
                         }
                         else
                         {
-                            iTween.RotateTo(target, iTween.Hash("z", 80, "time", chuzi_speed, "easytype", iTween.EaseType.easeInBack));
+                            iTween.RotateTo(target, iTween.Hash("z", 80, "time", chuzi_speed, "easetype", iTween.EaseType.easeInBack));
                             StartCoroutine(wait());
                             // The hit squirrel is removed after 0.1 s, letting the swing start
                             // first.
@@ -105,7 +102,7 @@ namespace ALDEDOR
         IEnumerator wait()
         {
             yield return new WaitForSeconds(chuzi_speed);
-            iTween.RotateTo(target, iTween.Hash("z", 0, "time", 0.3f, "easytype", iTween.EaseType.easeInBack));
+            iTween.RotateTo(target, iTween.Hash("z", 0, "time", 0.3f, "easetype", iTween.EaseType.easeInBack));
         }
     }
 }

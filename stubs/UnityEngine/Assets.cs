@@ -324,7 +324,7 @@ namespace UnityEngine
         float stateStart = float.NaN; // set when first seen live
         Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-        float Start() { if (float.IsNaN(stateStart)) stateStart = Time.time; return stateStart; }
+        internal float Start() { if (float.IsNaN(stateStart)) stateStart = Time.time; return stateStart; }
 
         void Switch(string stateName, float normalizedTime)
         {

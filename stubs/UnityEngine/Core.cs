@@ -175,6 +175,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
             m_components.Add(c);
+            if (!m_isAsset && activeInHierarchy && c is Animator an) an.Start();
             if (!m_isAsset && activeInHierarchy && c is MonoBehaviour mb)
             {
                 Host.Awaken(mb);
@@ -938,6 +939,7 @@ namespace UnityEngine
                 if (!n.activeInHierarchy) continue;
                 foreach (Component c in n.m_components.ToArray())
                     if (c is MonoBehaviour mb) { Host.Awaken(mb); if (mb.enabled && !mb.m_destroyed) Host.Enable(mb); }
+                    else if (c is Animator an) an.Start(); // the default state plays from the moment the copy is live
             }
             return root;
         }

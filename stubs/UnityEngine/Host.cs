@@ -118,6 +118,8 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours) if (Runs(mb)) Call(mb, "FixedUpdate", null);
             Triggers();
             foreach (MonoBehaviour mb in behaviours) if (Runs(mb) && mb.m_started) Call(mb, "Update", null);
+            // As Unity does (delayed Start calls), a script added during Start or Update starts later in the same frame.
+            foreach (MonoBehaviour mb in LiveBehaviours()) if (!mb.m_started && Runs(mb)) { mb.m_started = true; Call(mb, "Start", null); }
             StepCoroutines(false);
             foreach (InvokeEntry e in s_invokes.ToArray())
             {
