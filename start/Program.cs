@@ -79,8 +79,7 @@ bool ran = Host.RunUntil(() =>
     return Host.Quitted || level != null;
 }, seconds);
 
-string at = $"at {Time.time:0.0} s game time";
-if (level != null) Console.WriteLine($"[start] the program loads the level \"{level}\" {at}: stopped there");
-else if (Host.Quitted) Console.WriteLine($"[start] the program quit {at}; First_using = \"{PlayerPrefs.GetString("First_using")}\"");
+if (level != null) Console.WriteLine($"[start] the program loads the level \"{level}\": stopped there");
+else if (Host.Quitted) Console.WriteLine($"[start] the program quit; First_using = \"{PlayerPrefs.GetString("First_using")}\"");
 else Console.WriteLine($"[start] neither quit nor a level load within {seconds} s game time");
 return ran ? 0 : 1;

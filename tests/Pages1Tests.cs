@@ -53,7 +53,7 @@ public class Pages1Tests : TestHost
     static void Tap(GameObject t, GameObject on = null) { PageHost.TapModel(t, on); Host.Run(0.15f); }
     static void Meet(GameObject t, string mover, string still) { Part(t, mover).transform.position = Part(t, still).transform.position; Host.Run(0.15f); }
     static bool On<T>(GameObject t) where T : Behaviour => PageHost.Model(t).GetComponentInChildren<T>(true).enabled;
-    static void Lost(GameObject t) { PageHost.Lost(t); Host.Frame(); }
+    static void Lost(GameObject t) { PageHost.Lost(t); Host.Frame(); Assert.Empty(Host.Exceptions); }
 
     [Fact]
     public void Elephant()

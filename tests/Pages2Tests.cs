@@ -19,6 +19,13 @@ public class PageNaming : MonoBehaviour
     }
 }
 
+/// <summary>Lets a test look at the scene in LateUpdate.</summary>
+public class LateProbe : MonoBehaviour
+{
+    public static Action Act;
+    void LateUpdate() => Act?.Invoke();
+}
+
 /// <summary>The pages J34-J50: each page's target as the AR_Show level holds it, found, shown, tapped, lost.</summary>
 public class Pages2Tests : TestHost
 {
@@ -553,6 +560,86 @@ public class Pages2Tests : TestHost
         PageHost.Lost(t);
         Assert.False(m.GetComponent<SetBool>().enabled);
         Assert.Null(Find(page + "_texiao(Clone)"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void J48_SportsDayHits()
+    {
+        var croc = Make("new_eyu", null, typeof(Animator));     // the page AR_Show names as found
+        music_manager_elledor_new.curren_or_last_name = "new_eyu";
+        music_manager_elledor_new.curren_or_last_gameobject = music_manager_elledor_new.VR_Clone_GameObject = croc;
+        var goal = Make("qiumen", null, typeof(BoxCollider), typeof(YunDongHui_texiao));
+        var ball = Make("zuqiu", null, typeof(BoxCollider));
+        ball.transform.position = new Vector3(5, 0, 0);
+        Host.Frame();
+        An(croc).CrossFade("anim0", 0);
+        Meet(ball, goal);                                       // the ball reaches the goal while the crocodile is in anim0
+        Assert.Equal(ball.transform.position, YunDongHui_texiao.Texiao.transform.position);
+        Assert.Equal("new_eyu_texiao(Clone)", YunDongHui_texiao.Texiao.name);
+        Host.Run(0.2f);
+        Assert.Equal("Success", Clip(L.Name));
+        Assert.Equal("new_eyu_yinxiao", Clip(L.BG));
+        var hand = Make("Bip001 R Hand", null, typeof(BoxCollider));
+        var first = YunDongHui_texiao.Texiao;
+        Host.Frame();                                           // a hand hit: effect, and that hand is spent
+        Assert.NotEqual(first, YunDongHui_texiao.Texiao);
+        Assert.False(hand.GetComponent<BoxCollider>().enabled);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J49_ModelsFromResources()
+    {
+        var spots = "new_xiongda new_eyu new_kongque new_niuzai".Split(' ').Select(n => Make(n + "_1")).ToList();
+        Make("loader", null, typeof(resource_load));
+        Host.Frame(2);
+        foreach (var s in spots)
+        {
+            var model = s.transform.GetChild(0);
+            Assert.Equal(s.name.Replace("_1", "(Clone)"), model.name);
+            Assert.NotNull(model.GetComponent<Move1>());
+        }
+        Assert.Equal("XQ_AR/damaoxian/new_niuzai", resource_load.names[0]);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J50_EffectHelpers()
+    {
+        var t = PageHost.Target("new_daxiang");
+        PageHost.Found(t);
+        PageHost.Model(t).transform.localScale = Vector3.one * 0.2f;
+        var fx = Make("fx", null, typeof(ParticleSystem), typeof(particles_size));
+        Host.Frame(2);
+        Assert.Equal(2f, fx.GetComponent<ParticleSystem>().startSize, 3);          // twice the 0.1 model size
+        Assert.Equal(2000, fx.GetComponent<ParticleSystem>().maxParticles);
+
+        var ps = Make("scaled", fx.transform, typeof(MeshRenderer), typeof(ParticleScaler));
+        ps.transform.localScale = new Vector3(2, 1, 1);
+        fx.transform.localScale = new Vector3(-1, 1, 1);
+        Host.Frame();
+        var mat = ps.GetComponent<Renderer>().material;
+        Assert.Equal(new Vector4(-2, 1, 1, 0), mat.GetVector("_Scale"));
+
+        var patch = Make("patch", null, typeof(MeshRenderer), typeof(LateProbe));
+        var shader = patch.GetComponent<Renderer>().material;
+        shader.shader = Shader.Find("Custom/CameraTargetPatch");
+        string seen = null;
+        LateProbe.Act = () => seen = shader.shader.name;
+        patch.AddComponent<test_shader>();
+        Host.Frame();
+        Assert.Equal("12G/Emiision2S", seen);                   // swapped for the frame
+        Assert.Equal("Custom/CameraTargetPatch", shader.shader.name);
+
+        var grow = Make("grow");
+        grow.AddComponent<ITWEEn>().x = 3f;
+        var gone = Make("gone", null, typeof(Destroy_dexiao));
+        Host.Run(2.6f);
+        Assert.Equal(3f, grow.transform.localScale.x, 3);
+        Assert.Equal(3f, ITWEEn.y);
+        Host.Run(2.5f);
+        Assert.True(gone == null);
         NoErrors();
     }
 }
