@@ -47,20 +47,24 @@ public class Pages2Tests : TestHost
     }
 
     // The page's target with its page script (and the scene's other scripts on it); a concert page sits
-    // under "YinYueHui" in its slot, with music_manager on its "_1" child.
-    GameObject Page<T>(string page, params Type[] more) where T : Component
+    // under "YinYueHui" in its slot, music_manager on its "_1" child where the page has taps for music.
+    GameObject Page(string page, bool music, params Type[] scripts)
     {
-        var t = PageHost.Page<T>(page).gameObject;
-        foreach (var m in more) t.AddComponent(m);
+        var t = PageHost.Build(page);
+        foreach (var s in scripts) t.AddComponent(s);
+        if (music) t.transform.GetChild(0).gameObject.AddComponent<music_manager>();
+        Host.RunUntil(() => PageHost.Model(t) != null, 5f);
         var slot = concert.Find(page);
         if (slot != null)
         {
             slot.SetParent(null); UnityEngine.Object.Destroy(slot.gameObject);
             t.transform.SetParent(concert);
         }
-        Host.Frame();
+        Host.Frame(2);
         return t;
     }
+
+    GameObject Page<T>(string page) => Page(page, false, typeof(T));
 
     static GameObject Part(GameObject t, string name) => new BTFind(t.transform).FindByName(name).gameObject;
     static Animator An(GameObject o) => o.GetComponentInChildren<Animator>(true);
@@ -74,8 +78,7 @@ public class Pages2Tests : TestHost
     [Fact]
     public void J34_Peacock()
     {
-        var t = Page<AR_kongque>("new_kongque");
-        t.transform.GetChild(0).gameObject.AddComponent<music_manager>();
+        var t = Page("new_kongque", true, typeof(AR_kongque));
         var m = PageHost.Model(t);
         Assert.False(m.GetComponent<SetBool>().enabled);
         PageHost.Found(t, 1.7f);
@@ -97,8 +100,7 @@ public class Pages2Tests : TestHost
     [Fact]
     public void J35_Fox()
     {
-        var t = Page<AR_huli>("new_huli");
-        t.transform.GetChild(0).gameObject.AddComponent<music_manager>();
+        var t = Page("new_huli", true, typeof(AR_huli));
         var m = PageHost.Model(t);
         PageHost.Found(t, 1.7f);
         Assert.Equal("new_huli_peiyue_0", Clip(L.BG));
@@ -542,10 +544,7 @@ public class Pages2Tests : TestHost
     [InlineData("new_changjinglu", typeof(AR_changjinglu))]
     public void J47_TapForNext(string page, Type script)
     {
-        var t = PageHost.Target(page);
-        t.AddComponent(script); t.AddComponent<All_prefab>();
-        t.transform.SetParent(concert); concert.Find(page).SetParent(null);
-        Host.Frame(3);
+        var t = Page(page, true, script, typeof(All_prefab));
         var m = PageHost.Model(t);
         Assert.False(m.GetComponent<SetBool>().enabled);
         PageHost.Found(t, 1.7f);
