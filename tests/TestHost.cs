@@ -20,6 +20,7 @@ public abstract class TestHost : IDisposable
         Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + Server.Port);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
         Environment.SetEnvironmentVariable("NO_PROXY", "");
+        Environment.SetEnvironmentVariable("no_proxy", "");
     }
 
     protected readonly string Persistent;
