@@ -46,7 +46,7 @@ public static class PageHost
     /// <summary>Copies the sample t1 page bundles to persistentDataPath/RES/t1 (what the first-run download leaves).</summary>
     public static void CopyT1()
     {
-        string src = Path.Combine(Host.ResourcesPath, "..", "..", "stubs/Server/res/mojing/assets/TTL_ANDROID/RES/t1");
+        string src = Path.Combine(StandInServer.DefaultResFolder, "mojing/assets/TTL_ANDROID/RES/t1");
         string dst = Path.Combine(Application.persistentDataPath, "RES", "t1");
         Directory.CreateDirectory(dst);
         foreach (string f in Directory.GetFiles(src)) File.Copy(f, Path.Combine(dst, Path.GetFileName(f)), true);
