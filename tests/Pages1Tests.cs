@@ -195,16 +195,11 @@ public class Pages1Tests : TestHost
     [Fact]
     public void TortoiseRace()
     {
-        var t = Open(typeof(AR_wugui), "new_wugui", "wugui_weizhi_0", new Vector3(1, 0, 0), "wugui_weizhi_1", new Vector3(2, 0, 0));
-        var track = PageHost.Model(t).transform.Find("paodao(Clone)").gameObject;
+        var t = Open(typeof(AR_wugui), "new_wugui");
+        var run = PageHost.Model(t).transform.Find("paodao(Clone)").GetComponent<paodao>();
         Assert.True(In(t, "anim0"));
         Assert.Equal("new_wugui_CL_0", Playing(L.Other1));
-        Part(track, "start_position").transform.position = new Vector3(3, 0, 0);
-        Part(track, "end_position").transform.position = new Vector3(-3, 0, 0);
-        var run = track.AddComponent<paodao>(); // the track prefab's script with its two strips
-        run.StartG = Part(track, "paodao_0");
-        run.EndG = Part(track, "paodao_1");
-        run.EndG.transform.position = new Vector3(2, 0, 0);
+        Assert.True(run.StartG.transform.position.x < 0); // the strips scroll toward the end marker
         Host.Run(2f);
         Tap(t);
         int n = In(t, "anim1") ? 1 : 0;
@@ -369,7 +364,6 @@ public class Pages1Tests : TestHost
     {
         var t = Open(typeof(new_AR_lingyang), "new_lingyang");
         var coins = PageHost.Model(t).GetComponent<new_lingyang>();
-        coins.qian = Part(t, "qian"); // the prefab's reference
         Assert.True(In(t, "anim0"));
         Assert.Equal("new_lingyang_yinxiao", Playing(L.BG));
         Host.Run(1f);

@@ -25,8 +25,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The placeholder text form of prefabs and bundles: "path: Type Type [tag=T] [inactive]" lines,
-    /// parents first; bundles hold "[asset NAME]" sections and/or a "[manifest]" section of "bundle: dep dep" lines.
+    /// The placeholder text form of prefabs and bundles: "path: Type Type [tag=T] [inactive] [pos=x,y,z]
+    /// [shader=NAME] [Type.field=path]" lines (the field set to the part at that path), parents first;
+    /// bundles hold "[asset NAME]" sections and/or a "[manifest]" section of "bundle: dep dep" lines.
     /// </summary>
     internal static class PlaceholderForm
     {
@@ -40,6 +41,7 @@ namespace UnityEngine
         {
             var byPath = new Dictionary<string, GameObject>();
             var inactive = new List<GameObject>();
+            var refs = new List<(Component c, FieldInfo f, string path)>();
             GameObject root = null;
             using (Object.BuildingAssets())
             {
@@ -64,10 +66,18 @@ namespace UnityEngine
                         else if (w.StartsWith("tag=")) go.tag = w.Substring(4);
                         else if (w.StartsWith("pos=")) { float[] p = w.Substring(4).Split(',').Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); go.transform.localPosition = new Vector3(p[0], p[1], p[2]); }
                         else if (w.StartsWith("shader=")) go.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find(w.Substring(7))) { name = w.Substring(7) };
+                        else if (w.Contains('='))
+                        {
+                            int eq = w.IndexOf('='), dot = w.LastIndexOf('.', eq);
+                            Component c = go.GetComponent(w.Substring(0, dot));
+                            refs.Add((c, c.GetType().GetField(w.Substring(dot + 1, eq - dot - 1)), w.Substring(eq + 1)));
+                        }
                         else if (w != "Transform") go.AddComponent(FindType(w));
                     }
                 }
                 if (root == null) return null;
+                foreach (var (c, f, p) in refs)
+                    f.SetValue(c, byPath.TryGetValue(p, out GameObject part) ? part : throw new InvalidDataException("placeholder: no part '" + p + "'"));
                 if (assetName != null) root.name = assetName;
                 foreach (var go in inactive) go.SetActive(false);
             }
