@@ -5,10 +5,12 @@ public class music_stop : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		this.GetComponent<RalmeVan.DrawBehaviour> ().OnTarShow += Showed;
+		this.GetComponent<RalmeVan.DIYTrackerHandle> ().OnForL += XQ_onforL;
 	}
 	
 	/// <summary>
-	/// Receives tracker show and lost callbacks by name; the music_manager child is looked up each
+	/// Receives the target's show and lost callbacks; the music_manager child is looked up each
 	/// time and skipped when absent.
 	/// </summary>
 	void Showed(RalmeVan.DrawableTracker D, GameObject G)

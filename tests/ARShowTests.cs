@@ -194,6 +194,22 @@ public class ARShowTests : TestHost
     }
 
     [Fact]
+    public void MusicStopFollowsShowAndLoss()
+    {
+        PageHost.StartAR();
+        var t = PageHost.Build("new_daxiang");
+        t.AddComponent<music_stop>();
+        var mm = t.transform.GetChild(0).gameObject.AddComponent<music_manager>();
+        mm.enabled = false;
+        Host.RunUntil(() => PageHost.Model(t) != null, 5f);
+        Show(t);
+        Assert.True(mm.enabled);
+        PageHost.Lost(t);
+        Assert.False(mm.enabled);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void AudioMgrPlayTypesAndLayers()
     {
         var m = AudioMgr.Inst; Host.Frame();

@@ -327,7 +327,9 @@ public class Pages2Tests : TestHost
         PageHost.Found(t);
         Assert.True(In(m, "anim0"));
         Assert.Equal(Part(t, "niuzai_texiao").transform.position, niuZai_texiao.Texiao.transform.position);
-        Host.Run(3.4f);
+        Host.Run(1.9f);
+        Assert.Equal("new_niuzai_CL_2", Clip(L.BG));            // 2.2 s after the shot
+        Host.Run(1.5f);
         Assert.Equal("new_niuzai_CL_0", Clip(L.Other1));
         Host.Run(2f);
         Tap(t);
