@@ -19,7 +19,7 @@ public class ARShowTests : TestHost
 
     public ARShowTests() { for (int i = 0; i < 5; i++) AudioMgr.Inst.ClearLayer((L)i); } // AudioMgr's queue is static
 
-    // A page bundle as the first-run download leaves it (the sample t1 has no concert pages).
+    // A page from a simple bundle that this writes in the download's place (Persistent/RES/t1), instead of the sample t1's.
     GameObject Page(string page, Transform parent = null)
     {
         File.WriteAllText(Path.Combine(Persistent, "RES/t1", page), $"[asset {page}]\n{page}: Animator\n{page}/body: SkinnedMeshRenderer BoxCollider\n");

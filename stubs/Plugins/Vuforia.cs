@@ -17,18 +17,10 @@ namespace Vuforia
         protected Status mStatus = Status.UNKNOWN;
         List<ITrackableEventHandler> handlers;
 
-        public string TrackableName { get { return mTrackableName; } }
-        public Status CurrentStatus { get { return mStatus; } }
-
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
         {
             if (handlers == null) handlers = new List<ITrackableEventHandler>();
             if (!handlers.Contains(handler)) handlers.Add(handler);
-        }
-
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler handler)
-        {
-            return handlers != null && handlers.Remove(handler);
         }
 
         // Host: name the target (what the data set would give it).
@@ -42,8 +34,6 @@ namespace Vuforia
             if (handlers == null) return;
             foreach (ITrackableEventHandler h in handlers.ToArray()) h.OnTrackableStateChanged(prev, status);
         }
-
-        public static void HostReport(TrackableBehaviour tb, Status status) { tb.HostSetStatus(status); }
     }
 
     public abstract class DataSetTrackableBehaviour : TrackableBehaviour { }
@@ -119,13 +109,11 @@ namespace Vuforia
             return true;
         }
 
-        public bool Deinit() { IsStarted = false; IsInitialized = false; return true; }
         public bool Start() { IsStarted = IsInitialized; return IsStarted; }
         public bool Stop() { IsStarted = false; return true; }
         public CameraDirection GetCameraDirection() { return direction; }
         public bool SetFocusMode(FocusMode mode) { focusMode = mode; return true; }
         public FocusMode GetFocusMode() { return focusMode; }
-        public bool SetFrameFormat(Image.PIXEL_FORMAT format, bool enabled) { return true; } // every format is always on
 
         public Image GetCameraImage(Image.PIXEL_FORMAT format)
         {

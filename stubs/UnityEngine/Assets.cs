@@ -9,14 +9,12 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public FilterMode filterMode = FilterMode.Bilinear;
     }
 
     /// <summary>Pixels kept in memory, row 0 at the bottom as in Unity.</summary>
@@ -255,8 +253,6 @@ namespace UnityEngine
         object Get(string n) => props.TryGetValue(n, out object v) ? v : null;
 
         public Texture mainTexture { get => Get("_MainTex") as Texture; set => props["_MainTex"] = value; }
-        public void SetTexture(string name, Texture value) => props[name] = value;
-        public Texture GetTexture(string name) => Get(name) as Texture;
         public void SetMatrix(string name, Matrix4x4 value) => props[name] = value;
         public Matrix4x4 GetMatrix(string name) => Get(name) is Matrix4x4 m ? m : Matrix4x4.identity;
         public void SetVector(string name, Vector4 value) => props[name] = value;

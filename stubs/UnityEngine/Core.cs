@@ -11,7 +11,6 @@ using System.Text;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
@@ -22,9 +21,9 @@ namespace UnityEngine
     public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
     public enum Space { World, Self }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Assert, Warning, Log }
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public class Object
     {
@@ -38,7 +37,6 @@ namespace UnityEngine
         public string name { get { return GetName(); } set { SetName(value); } }
         internal virtual string GetName() { return m_name; }
         internal virtual void SetName(string v) { m_name = v; }
-        public int GetInstanceID() { return m_id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         internal static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.m_destroyed; }
@@ -245,9 +243,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.s_scene.Where(g => g.activeInHierarchy && g.m_tag == tag).ToArray(); }
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
@@ -294,7 +289,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool m_awoken, m_started, m_enabledCalled;
-        public bool useGUILayout { get; set; }
 
         internal override void SetEnabled(bool v)
         {
@@ -321,10 +315,8 @@ namespace UnityEngine
         public void StopAllCoroutines() { Host.StopCoroutinesOf(this); }
 
         public void Invoke(string methodName, float time) { Host.s_invokes.Add(new Host.InvokeEntry { owner = this, method = methodName, time = Time.time + time, rate = -1 }); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.s_invokes.Add(new Host.InvokeEntry { owner = this, method = methodName, time = Time.time + time, rate = repeatRate }); }
         public void CancelInvoke() { Host.s_invokes.RemoveAll(e => e.owner == this); }
         public void CancelInvoke(string methodName) { Host.s_invokes.RemoveAll(e => e.owner == this && e.method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.s_invokes.Any(e => e.owner == this && e.method == methodName); }
     }
 
     public class Transform : Component, IEnumerable
@@ -376,10 +368,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string n) { return Find(n); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-        public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
 
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value.normalized; } }
@@ -424,7 +412,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
         public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
@@ -488,24 +475,18 @@ namespace UnityEngine
         bool m_allow = true;
         public bool isDone { get { return m_done; } }
         public float progress { get { return m_done ? 1f : m_progress; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get { return m_allow; } set { m_allow = value; } }
         internal static AsyncOperation Done() { return new AsyncOperation { m_done = true, m_progress = 1f }; }
     }
 
     public static class Time
     {
-        internal static float s_time, s_delta = 1f / 30f, s_levelTime;
+        internal static float s_time, s_delta = 1f / 30f;
         internal static int s_frame;
         public static float time { get { return s_time; } }
         public static float deltaTime { get { return s_delta * timeScale; } }
-        public static float unscaledDeltaTime { get { return s_delta; } }
-        public static float fixedDeltaTime { get { return s_delta; } set { } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get { return s_frame; } }
-        public static float realtimeSinceStartup { get { return s_time; } }
-        public static float timeSinceLevelLoad { get { return s_time - s_levelTime; } }
-        public static float unscaledTime { get { return s_time; } }
     }
 
     public static class Application
@@ -517,13 +498,9 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static string persistentDataPath { get { Directory.CreateDirectory(Host.PersistentDataPath); return Host.PersistentDataPath; } }
-        public static string dataPath { get { return Host.ResourcesPath; } }
-        public static string streamingAssetsPath { get { return Path.Combine(Host.ResourcesPath, "StreamingAssets"); } }
         public static RuntimePlatform platform { get { return Host.Platform; } }
-        public static bool isMobilePlatform { get { return Host.Platform == RuntimePlatform.Android || Host.Platform == RuntimePlatform.IPhonePlayer; } }
         public static bool isPlaying { get { return true; } }
         public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; }
         public static string loadedLevelName { get { return s_level; } }
         public static void RegisterLogCallback(LogCallback handler) { s_logCallback = handler; }
         internal static void RaiseLog(string c, string st, LogType t) { s_logCallback?.Invoke(c, st, t); logMessageReceived?.Invoke(c, st, t); }
@@ -548,13 +525,9 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Log); }
         public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogWarning(object message, Object context) { Write(message, LogType.Warning); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
         public static void LogError(object message, Object context) { Write(message, LogType.Error); }
         public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Error); }
-        public static void LogException(Exception e) { Write(e.ToString(), LogType.Exception); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawRay(Vector3 a, Vector3 b) { }
         static void Write(object message, LogType type)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -607,16 +580,12 @@ namespace UnityEngine
         static void Set(string key, object v) { Data[key] = v; Save(); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { Data.Remove(key); Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
     }
 
     public static class Screen
@@ -624,7 +593,6 @@ namespace UnityEngine
         public static int width { get { return Host.ScreenWidth; } }
         public static int height { get { return Host.ScreenHeight; } }
         public static int sleepTimeout { get; set; }
-        public static float dpi { get { return 96f; } }
     }
 
     public static class SystemInfo
@@ -639,17 +607,13 @@ namespace UnityEngine
                 return Convert.ToHexString(h).ToLowerInvariant();
             }
         }
-        public static string deviceModel { get { return "Stand-in"; } }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -691,16 +655,12 @@ namespace UnityEngine
             foreach (KeyCode k in Enum.GetValues(typeof(KeyCode))) if (string.Equals(k.ToString(), name.Replace(" ", ""), StringComparison.OrdinalIgnoreCase)) return k;
             return KeyCode.None;
         }
-        public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
         public static Vector3 mousePosition { get { return s_mouse; } }
-        public static bool anyKey { get { return s_keys.Count > 0; } }
-        public static bool anyKeyDown { get { return s_keys.Any(k => !s_keysPrev.Contains(k)); } }
         public static int touchCount { get { return s_touches.Length; } }
         public static Touch[] touches { get { return s_touches.ToArray(); } }
         public static Touch GetTouch(int index) { return s_touches[index]; }
-        public static bool multiTouchEnabled { get; set; }
         public static float GetAxis(string axisName) { return s_axes.TryGetValue(axisName, out float v) ? v : 0f; }
     }
 
@@ -717,7 +677,6 @@ namespace UnityEngine
     {
         internal bool m_enabled = true;
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-        public bool isTrigger { get; set; }
         /// <summary>World-space axis-aligned box around the collider.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         internal virtual bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = default(RaycastHit); return false; }
@@ -797,12 +756,6 @@ namespace UnityEngine
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
         }
         public static bool Raycast(Ray ray) { return Raycast(ray, out RaycastHit _); }
-        public static RaycastHit[] RaycastAll(Ray ray)
-        {
-            var res = new List<RaycastHit>();
-            foreach (Collider c in Live()) if (c.Raycast(ray, out RaycastHit h, float.PositiveInfinity)) res.Add(h);
-            return res.OrderBy(h => h.distance).ToArray();
-        }
     }
 
     public class Camera : Behaviour
@@ -812,12 +765,6 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -840,7 +787,6 @@ namespace UnityEngine
             get { return m_projection ?? Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane); }
             set { m_projection = value; }
         }
-        public void ResetProjectionMatrix() { m_projection = null; }
         public Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix; } }
         public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
 
@@ -851,11 +797,6 @@ namespace UnityEngine
             float w = clip.w == 0 ? 1e-6f : clip.w;
             return new Vector3((clip.x / w + 1f) * 0.5f * pixelWidth, (clip.y / w + 1f) * 0.5f * pixelHeight, -v.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 s = WorldToScreenPoint(p);
-            return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
-        }
         public Ray ScreenPointToRay(Vector3 pos)
         {
             Matrix4x4 inv = projectionMatrix.inverse;
@@ -864,13 +805,6 @@ namespace UnityEngine
             Matrix4x4 toWorld = cameraToWorldMatrix;
             Vector3 a = toWorld.MultiplyPoint3x4(near), b = toWorld.MultiplyPoint3x4(far);
             return new Ray(a, (b - a).normalized);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 pos)
-        {
-            Ray r = ScreenPointToRay(pos);
-            Vector3 fwd = transform.forward;
-            float along = Vector3.Dot(r.direction, fwd);
-            return transform.position + (r.origin - transform.position) + r.direction * ((pos.z - Vector3.Dot(r.origin - transform.position, fwd)) / (along == 0 ? 1 : along));
         }
     }
 

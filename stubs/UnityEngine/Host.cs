@@ -55,7 +55,7 @@ namespace UnityEngine
             s_mainThread = Thread.CurrentThread.ManagedThreadId;
             foreach (GameObject g in s_scene.ToArray()) MarkDestroyed(g);
             s_scene.Clear(); s_touching.Clear(); s_destroyQueue.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_asyncLevels.Clear();
-            Time.s_time = 0; Time.s_frame = 0; Time.s_levelTime = 0; Time.s_delta = DeltaTime; Time.timeScale = 1f;
+            Time.s_time = 0; Time.s_frame = 0; Time.s_delta = DeltaTime; Time.timeScale = 1f;
             Input.Clear();
             PlayerPrefs.Forget();
             Application.s_level = level; Application.s_pendingLevel = null; Application.s_logCallback = null;
@@ -70,10 +70,8 @@ namespace UnityEngine
         internal static void RaiseQuit() { QuitRequested?.Invoke(); }
 
         // ---- input for the next frame ----
-        public static void SetKey(KeyCode key, bool held) { if (held) Input.s_keysNext.Add(key); else Input.s_keysNext.Remove(key); }
         /// <summary>The key is down in the next frame and released after it.</summary>
         public static void PressKey(KeyCode key) { Input.s_keysNext.Add(key); Input.s_pulse.Add(key); }
-        public static void SetMouseButton(int button, bool held) { SetKey(KeyCode.Mouse0 + button, held); }
         public static void SetMousePosition(Vector3 position) { Input.s_mouseNext = position; }
         /// <summary>Mouse button pressed at a position in the next frame, released in the frame after.</summary>
         public static void ClickMouse(Vector3 position, int button = 0) { SetMousePosition(position); PressKey(KeyCode.Mouse0 + button); }
@@ -155,7 +153,6 @@ namespace UnityEngine
                 foreach (GameObject g in s_scene.ToArray())
                     if (g.m_transform.m_parent == null && !g.m_keep) DestroyNow(g);
                 Application.s_level = op.m_level;
-                Time.s_levelTime = Time.s_time;
                 op.m_done = true;
                 LoadedLevels.Add(op.m_level);
                 Debug.Log("[host] level loaded: " + op.m_level);

@@ -241,7 +241,6 @@ namespace UnityEngine
         static HttpClient http;
         readonly CancellationTokenSource cts = new CancellationTokenSource();
         volatile bool done;
-        volatile int downloaded;
         volatile float prog;
         byte[] data;
         string err;
@@ -255,7 +254,7 @@ namespace UnityEngine
             {
                 string path = url.Substring(5).TrimStart('/');
                 if (!OperatingSystem.IsWindows()) path = "/" + path;
-                try { data = File.ReadAllBytes(path); downloaded = data.Length; }
+                try { data = File.ReadAllBytes(path); }
                 catch (Exception) { err = "Couldn't open file " + path; }
                 Finish();
             }
@@ -285,7 +284,6 @@ namespace UnityEngine
                         while ((n = await s.ReadAsync(buf, 0, buf.Length, cts.Token)) > 0)
                         {
                             ms.Write(buf, 0, n);
-                            downloaded = (int)ms.Length;
                             if (len > 0) prog = Math.Min(0.99f, (float)ms.Length / len.Value);
                         }
                     }
@@ -301,7 +299,6 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone => done;
         public float progress => prog;
-        public int bytesDownloaded => downloaded;
         public string error => done ? err : null;
         public byte[] bytes => done ? (data ?? new byte[0]) : null;
         public string text => done && data != null ? Encoding.UTF8.GetString(data) : "";

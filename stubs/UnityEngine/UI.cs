@@ -97,16 +97,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name => Application.loadedLevelName;
-    }
-
-    public static class SceneManager
-    {
-        public static void LoadScene(string sceneName) => Application.LoadLevel(sceneName);
-        public static Scene GetActiveScene() => new Scene();
-    }
+    // Empty, kept for the namespace: src/Loading.cs, src/AR_Show.cs and src/ALDEDOR/Register.cs have
+    // `using UnityEngine.SceneManagement;`, and another assembly's namespace exists only through a type in it.
+    public static class SceneManager { }
 }
 
 namespace UnityEngine.Events
@@ -117,8 +110,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
 }
@@ -140,9 +131,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        readonly EventSystem eventSystem;
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-        public GameObject selectedObject => eventSystem.currentSelectedGameObject;
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -288,8 +277,6 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         float _min, _max = 1f, _value;
-        public float minValue { get => _min; set { _min = value; this.value = _value; } }
-        public float maxValue { get => _max; set { _max = value; this.value = _value; } }
         public float value { get => _value; set => _value = Mathf.Clamp(value, _min, _max); }
     }
 }
