@@ -314,7 +314,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (Coroutine c in Host.s_coroutines) if (c.m_owner == this && c.m_methodName == methodName) c.m_done = true; }
         public void StopAllCoroutines() { Host.StopCoroutinesOf(this); }
 
-        public void Invoke(string methodName, float time) { Host.s_invokes.Add(new Host.InvokeEntry { owner = this, method = methodName, time = Time.time + time, rate = -1 }); }
+        public void Invoke(string methodName, float time) { Host.s_invokes.Add(new Host.InvokeEntry { owner = this, method = methodName, time = Time.time + time }); }
         public void CancelInvoke() { Host.s_invokes.RemoveAll(e => e.owner == this); }
         public void CancelInvoke(string methodName) { Host.s_invokes.RemoveAll(e => e.owner == this && e.method == methodName); }
     }

@@ -21,7 +21,7 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
         static int s_mainThread = Thread.CurrentThread.ManagedThreadId;
 
-        internal class InvokeEntry { public MonoBehaviour owner; public string method; public float time, rate; }
+        internal class InvokeEntry { public MonoBehaviour owner; public string method; public float time; }
 
         /// <summary>Settings: where persistentDataPath and the Resources folder are, the screen size, the platform.</summary>
         public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
@@ -122,7 +122,7 @@ namespace UnityEngine
             foreach (InvokeEntry e in s_invokes.ToArray())
             {
                 if (e.time > Time.s_time + 1e-5f) continue;
-                if (e.rate < 0) s_invokes.Remove(e); else e.time += Math.Max(e.rate, 1e-4f);
+                s_invokes.Remove(e);
                 if (Object.IsAlive(e.owner)) Call(e.owner, e.method, null);
             }
             foreach (MonoBehaviour mb in behaviours) if (Runs(mb) && mb.m_started) Call(mb, "LateUpdate", null);
