@@ -14,11 +14,9 @@ using L = AudioMgr.MusicLayer;
 /// </summary>
 public class Pages1Tests : TestHost
 {
-    static readonly Vector3 Far = new Vector3(5, 0, 0);
-
-    /// <summary>AR screen + music_load + AR_Show's images; the page target with its script; the parts laid
-    /// out (name, world position) as the art places them; found, with AR_Show's statics published; Show.</summary>
-    static GameObject Open(Type page, string name, params object[] layout)
+    /// <summary>AR screen + music_load + AR_Show's images; the page target with its script, its model as the
+    /// bundle lays it out; found, with AR_Show's statics published; Show.</summary>
+    static GameObject Open(Type page, string name)
     {
         PageHost.StartAR();
         new GameObject("music_load", typeof(music_load));
@@ -30,7 +28,6 @@ public class Pages1Tests : TestHost
         Host.RunUntil(() => PageHost.Model(t) != null, 5f);
         Host.Frame();
         foreach (var a in t.GetComponentsInChildren<Animator>(true)) a.GetCurrentAnimatorStateInfo(0); // playing since load
-        for (int i = 0; i < layout.Length; i += 2) Part(t, (string)layout[i]).transform.position = (Vector3)layout[i + 1];
         t.GetComponent<TrackableBehaviour>().HostSetStatus(TrackableBehaviour.Status.TRACKED);
         music_manager_elledor_new.curren_or_last_name = name; // what AR_Show.Update publishes for the found page
         music_manager_elledor_new.curren_or_last_gameobject = music_manager_elledor_new.VR_Clone_GameObject = t;
@@ -77,7 +74,8 @@ public class Pages1Tests : TestHost
     [Fact]
     public void Crocodile()
     {
-        var t = Open(typeof(AR_eyu), "new_eyu", "zuqiu", Far);
+        var t = Open(typeof(AR_eyu), "new_eyu");
+        Assert.False(Has("new_eyu_texiao") || Playing(L.BG) != null); // no kick yet
         Tap(t);
         Assert.False(Next(t)); // its SetBool stays off
         Anim(t).Play("anim0"); // the controller's own kick
@@ -120,16 +118,14 @@ public class Pages1Tests : TestHost
         Assert.False(On<songshu_new>(t));
     }
 
-    static readonly object[] PelicanLayout = { "new_stone", new Vector3(3, 0, 0), "cg568.com", new Vector3(-3, 0, 0),
-        "tihu_coli_boat", new Vector3(-6, 0, 0), "Bip001 R Hand", new Vector3(0, 0, 3), "Bip001 L Hand", new Vector3(0, 0, -3) };
-
     [Fact]
     public void Pelican()
     {
         tihu_collider.Trigg_Bool = false;
-        var t = Open(typeof(AR_tihu), "new_tihu", PelicanLayout);
+        var t = Open(typeof(AR_tihu), "new_tihu");
         GameObject up = Part(t, "tihu_Up"), stone = Part(t, "new_stone");
         Assert.True(In(up, "anim1"));
+        Assert.False(Anim(up).GetBool("zhuangchuan") || tihu_collider.Trigg_Bool); // the stone is not in the boat yet
         Host.Run(1f);
         Tap(t);
         bool loop = Anim(up).GetBool("huachuan_Loop");
@@ -150,7 +146,7 @@ public class Pages1Tests : TestHost
     [Fact]
     public void PelicanOlderScript()
     {
-        var t = Open(typeof(AR_tihu), "new_tihu", PelicanLayout);
+        var t = Open(typeof(AR_tihu), "new_tihu");
         GameObject up = Part(t, "tihu_Up"), rock = Part(t, "cg568.com");
         rock.AddComponent<tihu>(); // the older model's stone script
         Host.Run(0.2f);
@@ -163,7 +159,7 @@ public class Pages1Tests : TestHost
     [Fact]
     public void Octopus()
     {
-        var t = Open(typeof(AR_zhangyu), "new_zhangyu", "zhangyu_position", new Vector3(1, 0, 0));
+        var t = Open(typeof(AR_zhangyu), "new_zhangyu");
         Assert.True(AR_Show.haoZhu_Image.activeSelf);
         Tap(t);
         Assert.Equal(new Vector3(1, 0, 0), zhangyu.Texiao.transform.position);
@@ -265,11 +261,11 @@ public class Pages1Tests : TestHost
     [Fact]
     public void Bear()
     {
-        var t = Open(typeof(AR_xiongda), "new_xiongda", "Bip001", Far, "xiong_Old", -Far);
+        var t = Open(typeof(AR_xiongda), "new_xiongda");
         var sign = Part(t, "Xiong_Rectangle002");
         Assert.True(In(t, "anim0"));
         Assert.Equal("new_xiongda_CL", Playing(L.Other1));
-        Assert.False(sign.activeSelf);
+        Assert.False(sign.activeSelf || Playing(L.BG) != null); // no contact yet
         Meet(t, "Bip001", "xiong_texiao"); // the paw reaches the spot
         Assert.Equal(Part(t, "Bip001").transform, ElleDor_XiongDa_texiao.Texiao.transform.parent);
         Assert.True(sign.activeSelf);
@@ -287,8 +283,9 @@ public class Pages1Tests : TestHost
     [Fact]
     public void Rabbit()
     {
-        var t = Open(typeof(AR_tuzi), "new_tuzi", "tuzi_on", Far, "tuzi_off", -Far);
+        var t = Open(typeof(AR_tuzi), "new_tuzi");
         Assert.Equal("new_tuzi_CL_0", Playing(L.Other1));
+        Assert.False(Has("tuZi_texiao_On") || Has("tuZi_texiao_Off")); // no switch touched yet
         Host.Run(2f);
         Meet(t, "tuzi_on", "AM130_005_004");
         Assert.True(Has("tuZi_texiao_On"));
@@ -307,8 +304,9 @@ public class Pages1Tests : TestHost
     [Fact]
     public void Pig()
     {
-        var t = Open(typeof(AR_zhu), "new_zhu", "zhu_bizi", Far);
+        var t = Open(typeof(AR_zhu), "new_zhu");
         Assert.Equal("new_zhu_CL", Playing(L.Other1));
+        Assert.False(Has("zhU_texiao") || Has("new_zhu_texiao")); // the snout has not reached the spot
         Meet(t, "zhu_bizi", "zhu_texiao");
         Assert.True(Has("zhU_texiao") && Has("new_zhu_texiao"));
         Host.Run(2f);
@@ -321,8 +319,9 @@ public class Pages1Tests : TestHost
     [Fact]
     public void Kitten()
     {
-        var t = Open(typeof(AR_xiaomao), "new_xiaomao", "mao_zhua", Far);
+        var t = Open(typeof(AR_xiaomao), "new_xiaomao");
         Assert.Equal("new_xiaomao_CL_0", Playing(L.Name));
+        Assert.False(Has("new_xiaomao_texiao")); // the paw has not reached the spot
         PageHost.TapModel(t);
         Assert.True(Next(t));
         Host.Run(0.15f);
@@ -383,11 +382,12 @@ public class Pages1Tests : TestHost
     [Fact]
     public void Lizard()
     {
-        var p = new[] { new Vector3(-3, 0, 0), new Vector3(0, 0, 3), new Vector3(3, 0, 0) };
-        var t = Open(typeof(AR_xiyi), "new_xiyi", "xiyi_position0", p[0], "xiyi_position1", p[1], "xiyi_position2", p[2],
-            "Arch41_054_obj_4", p[2], "仙人掌", new Vector3(0, 0, -6));
+        var t = Open(typeof(AR_xiyi), "new_xiyi");
+        var p = Enumerable.Range(0, 3).Select(i => Part(t, "xiyi_position" + i).transform.position).ToArray();
         GameObject mascot = Part(t, "xiyi_new"), skin = Part(t, "Object004");
+        Assert.Equal(3, p.Distinct().Count()); // three spots apart
         Assert.Equal(p[0], mascot.transform.position);
+        Assert.True(skin.GetComponent<Renderer>().material.mainTexture?.name != "xianrenzhang" && Playing(L.Other1) == null); // no prop met at show
         Assert.True(On<xiyi>(t));
         Tap(t);
         int x = Enumerable.Range(0, 3).Single(k => In(t, "anim" + k));
@@ -404,14 +404,14 @@ public class Pages1Tests : TestHost
     [Fact]
     public void Porcupine()
     {
-        var t = Open(typeof(AR_haozhu), "new_haozhu", "haozhu R Hand", new Vector3(-2, 0, 0), "haozhu_ba", new Vector3(2, 0, 0));
+        var t = Open(typeof(AR_haozhu), "new_haozhu");
         Assert.True(AR_Show.haoZhu_Image.activeSelf);
         Tap(t);
         Assert.Equal("new_haozhu_yinxiao", Playing(L.BG));
         Host.Run(0.8f);
         Assert.False(Next(t));
         var quill = GameObject.Find("ci(Clone)");
-        Assert.True(Vector3.Distance(new Vector3(2, 0, 0), quill.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(new Vector3(1.5f, 0, 0), quill.transform.position) < 0.01f); // at the board
         string result = Playing(L.Other2);
         Assert.Contains(result, new[] { "Success", "Failure" });
         Assert.Equal(result == "Failure", int.Parse(AR_Show.haoZhu_Image.GetComponent<Image>().sprite.name) <= 6);
@@ -425,8 +425,8 @@ public class Pages1Tests : TestHost
     [Fact]
     public void MonkeyBowls()
     {
-        var t = Open(typeof(AR_houzi), "new_houzi", "Wan01Bone004", new Vector3(-2, 0, 0), "Wan03Bone002", new Vector3(2, 0, 0));
-        GameObject peach = Part(t, "taozi_new"), bowl0 = Part(t, "Wan01Bone004");
+        var t = Open(typeof(AR_houzi), "new_houzi");
+        GameObject peach = Part(t, "taozi_new"), bowl0 = Part(t, "Wan01Bone004"), bowl1 = Part(t, "Wan02Bone003");
         Assert.Equal("new_houzi_CL_0", Playing(L.Other1));
         Host.Run(2f);
         Anim(t).Play("anim0"); // a shuffle, once the narration is over
@@ -435,17 +435,17 @@ public class Pages1Tests : TestHost
         Host.Run(1f);
         Assert.True(peach.activeSelf && peach.transform.position == bowl0.transform.position); // under bowl 0
         Assert.False(Part(t, "polySurface12").GetComponent<Renderer>().enabled);
-        Tap(t, Part(t, "Object02")); // the bowl hiding the peach
-        Assert.Equal("new_houzi_CL_1", Playing(L.Other1));
+        Tap(t, Part(t, "Object004")); // an empty bowl
+        Assert.Equal("new_houzi_CL_2", Playing(L.Other1));
         Host.Run(1f);
-        Assert.InRange(bowl0.transform.localEulerAngles.x, 299f, 301f);
+        Assert.True(bowl1.transform.localEulerAngles.x is > 299f and < 301f && bowl0.transform.localEulerAngles.x == 0); // only that bowl lifts
         Host.Run(1.2f);
         Host.ClickMouse(new Vector3(5, 5, 0)); // a tap beside the bowls puts them back
         Host.Frame();
         Assert.True(Next(t));
         Host.Run(1.5f);
         Assert.Equal("new_houzi_CL_0", Playing(L.Other1));
-        Assert.True(Mathf.DeltaAngle(0, bowl0.transform.localEulerAngles.x) is > -1f and < 1f);
+        Assert.True(Mathf.DeltaAngle(0, bowl1.transform.localEulerAngles.x) is > -1f and < 1f);
         Lost(t);
         Assert.False(On<houzi>(t) || peach.activeSelf);
     }
