@@ -90,6 +90,8 @@ public class Pages2Tests : TestHost
         Assert.StartsWith("new_kongque_peiyue_", Clip(L.BG));
         Assert.NotNull(music_manager.TeXiao);
         Assert.False(An(m).GetBool("next"));
+        Host.Run(5.1f);
+        Assert.True(music_manager.TeXiao == null);              // the tap's effect is gone after its Destroy_time
         PageHost.Lost(t);
         Assert.Null(Clip(L.BG));
         Assert.True(music_manager.TeXiao == null);
@@ -131,6 +133,8 @@ public class Pages2Tests : TestHost
         Assert.True(An(ks).GetBool("next"));
         Host.Run(0.2f);
         Assert.False(An(ks).GetBool("next"));
+        var fx = konglong_new.TeXiao; Host.Run(5.1f);
+        Assert.True(fx == null && konglong_new.TeXiao != null); // the tap's effect is gone after its Destroy_time, the next spot has its own
         PageHost.Lost(t);
         Assert.False(ks.GetComponent<konglong_new>().enabled);
         Assert.True(konglong_new.TeXiao == null);
@@ -174,7 +178,7 @@ public class Pages2Tests : TestHost
         Assert.Equal(m.transform.position, KonglOng.TeXiao.transform.position);
         var first = KonglOng.TeXiao;
         Host.Run(5.1f);                                         // the dinosaur moved to a spot, with a new effect
-        Assert.NotEqual(first, KonglOng.TeXiao);
+        Assert.True(first == null && KonglOng.TeXiao != null); // the tap's effect is gone after its Destroy_time
         Assert.Contains(m.transform.position.x, new[] { 1f, 2f, 3f, 4f });
         NoErrors();
     }
@@ -399,6 +403,8 @@ public class Pages2Tests : TestHost
         Host.Run(0.15f);
         Assert.Null(Clip(L.Other1));
         Assert.Equal("new_tuboshu_CL_0", Clip(L.Other2));
+        Host.Run(2.8f);
+        Assert.Null(Find("tuboshu_texiao(Clone)"));             // 5.1 s on, the hit's effect is gone after its Destroy_time
         PageHost.Lost(t);
         Assert.False(gopher.GetComponent<tuboshu_test>().enabled);
         NoErrors();
@@ -449,6 +455,8 @@ public class Pages2Tests : TestHost
         Assert.True(meat.GetComponent<MeshRenderer>().enabled && !held.GetComponent<MeshRenderer>().enabled);
         Host.Run(0.2f);
         Assert.Equal("new_liebao_CL", Clip(L.Other1));
+        Host.Run(5.1f);
+        Assert.True(liebao_Texiao.TeXiao == null && tuTengNiao_Texiao.TeXiao == null);   // the tap's effects are gone after their Destroy_time
         An(cat).CrossFade("anim0", 0); An(bird).CrossFade("anim0", 0);
         PageHost.Lost(t);
         Assert.False(cat.GetComponent<SetBool>().enabled || bird.GetComponent<SetBool>().enabled || meat.GetComponent<liebao_tutengniao>().enabled);
@@ -471,6 +479,8 @@ public class Pages2Tests : TestHost
         Assert.Equal("new_tutengniao_chibang", Clip(L.Other2));
         Host.Run(1f);
         Assert.Equal("new_tutengniao_jiao", Clip(L.BG));        // queued after the thunder
+        Host.Run(4f);
+        Assert.True(tuTengNiao_Texiao.TeXiao == null);          // 5.2 s on, the tap's effect is gone after its Destroy_time
         An(m).CrossFade("anim0", 0);
         PageHost.Lost(t);
         Assert.False(m.GetComponent<tuTengNiao_Texiao>().enabled);
@@ -609,7 +619,8 @@ public class Pages2Tests : TestHost
         var t = PageHost.Target("new_daxiang");
         PageHost.Found(t);
         PageHost.Model(t).transform.localScale = Vector3.one * 0.2f;
-        var fx = Make("fx", null, typeof(ParticleSystem), typeof(particles_size));
+        var fx = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("XQ_Resources/XQ_ElleDor/new_maolv_texiao"));  // an effect as the pages spawn it
+        fx.AddComponent<ParticleSystem>();
         Host.Frame(2);
         Assert.Equal(2f, fx.GetComponent<ParticleSystem>().startSize, 3);          // twice the 0.1 model size
         Assert.Equal(2000, fx.GetComponent<ParticleSystem>().maxParticles);
@@ -633,12 +644,11 @@ public class Pages2Tests : TestHost
 
         var grow = Make("grow");
         grow.AddComponent<ITWEEn>().x = 3f;
-        var gone = Make("gone", null, typeof(Destroy_dexiao));
         Host.Run(2.6f);
         Assert.Equal(3f, grow.transform.localScale.x, 3);
         Assert.Equal(3f, ITWEEn.y);
         Host.Run(2.5f);
-        Assert.True(gone == null);
+        Assert.True(fx == null);                                // its Destroy_dexiao: gone after 5 s
         NoErrors();
     }
 }
