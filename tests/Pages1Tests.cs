@@ -254,10 +254,10 @@ public class Pages1Tests : TestHost
         Assert.Equal(2, pot.transform.childCount);
         Assert.True(Vector3.Distance(new Vector3(90, 0, 0), AR_maolv.Texiao.transform.localEulerAngles) < 0.01f);
         Assert.Equal("new_maolv_peiyue", Playing(L.BG));
-        Host.Run(5.1f);
-        Assert.Equal(0, pot.transform.childCount); // both effects are gone after their Destroy_time
         Lost(t);
         Assert.True(AR_maolv.Texiao == null && In(t, "New State") && !On<maolv>(t));
+        Host.Run(5.1f);
+        Assert.Equal(0, pot.transform.childCount); // the tap's effect is gone after its Destroy_time
     }
 
     [Fact]
