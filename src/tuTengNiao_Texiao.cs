@@ -45,12 +45,10 @@ public class tuTengNiao_Texiao : MonoBehaviour
                         {
                             TeXiao.transform.position = tutengniao_texiao_niao_position.transform.position;
                         }
+                        music_manager_elledor_new.yinxiao("new_tutengniao_leisheng", AudioMgr.MusicLayer.BG, AudioMgr.MusicPlayType.Qeuen);
+                        music_manager_elledor_new.yinxiao("new_tutengniao_jiao", AudioMgr.MusicLayer.BG, AudioMgr.MusicPlayType.Qeuen);
+                        music_manager_elledor_new.yinxiao("new_tutengniao_chibang", AudioMgr.MusicLayer.Other2, AudioMgr.MusicPlayType.Skip);
                     }
-                    // These sounds play even when the tap was on UI, because they sit outside the
-                    // else branch.
-                    music_manager_elledor_new.yinxiao("new_tutengniao_leisheng", AudioMgr.MusicLayer.BG, AudioMgr.MusicPlayType.Qeuen);
-                    music_manager_elledor_new.yinxiao("new_tutengniao_jiao", AudioMgr.MusicLayer.BG, AudioMgr.MusicPlayType.Qeuen);
-                    music_manager_elledor_new.yinxiao("new_tutengniao_chibang", AudioMgr.MusicLayer.Other2, AudioMgr.MusicPlayType.Skip);
 
                 }
             }

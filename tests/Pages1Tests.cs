@@ -99,6 +99,13 @@ public class Pages1Tests : TestHost
         Host.Run(0.7f); // inside the hit window of the state
         Assert.Equal(result, Playing(L.Name));
         Assert.Equal(line, Playing(L.Other1));
+        if (page == "new_hema")
+        {
+            Assert.True(Host.RunUntil(() => Playing(L.Name) == null && Playing(L.Other1) == null, 10f));
+            Anim(t).Play("anim1");
+            Meet(t, "zuqiu", "qiumen"); // the ball reaches the goal in the miss
+            Assert.True(Playing(L.Name) == "Failure" && Playing(L.Other1) == "new_hema_CL_1");
+        }
         Lost(t);
         Assert.True(In(t, page == "new_hema" ? "New State" : state)); // the raccoon hooks no loss
     }
@@ -138,6 +145,8 @@ public class Pages1Tests : TestHost
         Host.Run(0.15f);
         Assert.True(Has("new_tihu_texiao"));
         Assert.Equal("new_tihu_shui", Playing(L.BG));
+        Host.Run(5.1f);
+        Assert.True(Has("new_tihu_texiao")); // the splash stays with its loop until the page removes it
         Lost(t);
         Assert.True(In(up, "New State"));
         Assert.False(On<tihu_new>(t) || Has("new_tihu_texiao") || tihu_collider.Trigg_Bool);
@@ -399,6 +408,12 @@ public class Pages1Tests : TestHost
         Texture tex = skin.GetComponent<Renderer>().material.mainTexture;
         if (x == 1) Assert.True(tex.name == "shadi" && Playing(L.Other1) == "new_xiyi_CL_2");
         if (x == 2) Assert.True(tex.name == "shitou" && Playing(L.Other1) == "new_xiyi_CL_0"); // met the stone
+        Func<bool> ready = () => Playing(L.Other1) == null && Anim(t).GetCurrentAnimatorStateInfo(0).normalizedTime > 1;
+        if (x == 0) { Assert.True(Host.RunUntil(ready, 10f)); Tap(t); Host.Run(0.7f); } // the next jump meets a prop
+        Assert.NotEqual("Object004", skin.GetComponent<Renderer>().material.mainTexture.name);
+        Assert.True(Host.RunUntil(ready, 10f));
+        PageHost.TapModel(t);
+        Assert.Equal("Object004", skin.GetComponent<Renderer>().material.mainTexture.name); // the jump after a prop: its own skin again
         Lost(t);
         Assert.False(On<xiyi_add>(t) || On<xiyi>(t));
     }

@@ -474,6 +474,9 @@ public class Pages2Tests : TestHost
         Assert.False(m.GetComponent<SetBool>().enabled);
         PageHost.Found(t);
         Host.Run(1f);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(new GameObject("Button")); // a tap on UI
+        Host.ClickMouse(PageHost.ScreenPoint(m)); Host.Run(0.2f);
+        Assert.True(tuTengNiao_Texiao.TeXiao == null && Clip(L.BG) == null && Clip(L.Other2) == null); // is refused: no effect, no sound
         Tap(t);
         Assert.Equal(Part(t, "tutengniao_texiao_niao").transform.position, tuTengNiao_Texiao.TeXiao.transform.position);
         Host.Run(0.2f);

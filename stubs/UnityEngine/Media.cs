@@ -66,6 +66,7 @@ namespace UnityEngine
                         else if (w.StartsWith("tag=")) go.tag = w.Substring(4);
                         else if (w.StartsWith("pos=")) { float[] p = w.Substring(4).Split(',').Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); go.transform.localPosition = new Vector3(p[0], p[1], p[2]); }
                         else if (w.StartsWith("shader=")) go.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find(w.Substring(7))) { name = w.Substring(7) };
+                        else if (w == "texture") go.GetComponent<Renderer>().sharedMaterial.mainTexture = new Texture2D(1, 1) { name = go.name };
                         else if (w.Contains('='))
                         {
                             int eq = w.IndexOf('='), dot = w.LastIndexOf('.', eq);
