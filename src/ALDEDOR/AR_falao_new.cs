@@ -126,9 +126,8 @@ namespace ALDEDOR
         private void Update()
         {
             //当前为AR摄像机则在其下重新查找物体
-            if (AR_Show.VR_Manager)
+            if (AR_Show.VR_Manager && obj_ARCamera != null)
             {
-                // Throws if no "ARCamera" object was active at start.
                 btf_find(obj_ARCamera.transform);
             }
             else if (obj_Transimage != null)

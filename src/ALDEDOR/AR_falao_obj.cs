@@ -9,7 +9,22 @@ namespace ALDEDOR
         /// Static, so every instance shares one bandage state; only this file resets it, to false.
         /// </summary>
         public static bool isBengdai = false;
+        // A physics step, and so OnTriggerStay, does not come every frame, while a tap lasts one frame:
+        // the tap point is kept from the physics callbacks and the tap is read in Update.
+        Collider spcrit;
         private void OnTriggerStay(Collider other)
+        {
+            if (other.name == "Falao_Spcrit") spcrit = other;
+        }
+        private void OnTriggerExit(Collider other)
+        {
+            if (other == spcrit) spcrit = null;
+        }
+        private void Update()
+        {
+            if (spcrit != null) Tapped(spcrit);
+        }
+        private void Tapped(Collider other)
         {
             // Reacts only while a collider named "Falao_Spcrit" is inside the trigger.
             if (other.name == "Falao_Spcrit")

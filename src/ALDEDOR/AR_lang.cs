@@ -146,7 +146,6 @@ namespace ALDEDOR
 
 
 
-            hongtailang hafdf = new hongtailang();
                 if (GetComponentInChildren<Animator>() != null)
                 {
                     // After tracking is lost the animator moves to "anim3" rather than an idle

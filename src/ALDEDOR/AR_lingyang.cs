@@ -83,6 +83,7 @@ namespace ALDEDOR
             {
                 yield return new WaitForEndOfFrame();
             } while (!AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.BG));
+            Destroy(Texiao);
             Texiao = (GameObject)Instantiate(Resources.Load("XQ_Resources/XQ_ElleDor/new_lingyang_texiao"));
             yield return new WaitForEndOfFrame();
             AnimatorStateInfo state;

@@ -53,7 +53,7 @@ namespace ALDEDOR
             GetComponentInChildren<Animator>().CrossFade("anim0", 0f);
             music_manager_elledor_new.CL_EL("_CL");
             prefab_Model.GetComponent<xiongda_new>().enabled = true;
-            xiong_add_texiao.GetComponent<ElleDor_XiongDa_texiao>().enabled = true;
+            if (xiong_add_texiao != null) xiong_add_texiao.GetComponent<ElleDor_XiongDa_texiao>().enabled = true;
         }
 
         void XQ_onforL(bool b, DIYTrackerHandle d)
@@ -67,7 +67,7 @@ namespace ALDEDOR
                 // The static Texiao is destroyed before the script that creates it is disabled.
                 Destroy(ElleDor_XiongDa_texiao.Texiao);
                 prefab_Model.GetComponent<xiongda_new>().enabled = false;
-                xiong_add_texiao.GetComponent<ElleDor_XiongDa_texiao>().enabled = false;
+                if (xiong_add_texiao != null) xiong_add_texiao.GetComponent<ElleDor_XiongDa_texiao>().enabled = false;
             }
         }
 

@@ -108,7 +108,7 @@ namespace ALDEDOR
 
         private void OnDestroy()
         {
-            AR_Show.haoZhu_Image.SetActive(false);  
+            if (AR_Show.haoZhu_Image != null) AR_Show.haoZhu_Image.SetActive(false);  
         }
     }
 }

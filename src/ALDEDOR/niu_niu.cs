@@ -25,9 +25,9 @@ namespace ALDEDOR
             yield return new WaitForEndOfFrame();
             yield return new WaitForEndOfFrame();
 
+            Init(transform);
             EventTriggerListener.Get(Win_button).onClick += Win_Button;
             EventTriggerListener.Get(Lost_button).onClick += Lost_Button;
-            Init(transform);
             
         }
         public void Init(Transform tran)
@@ -68,8 +68,8 @@ namespace ALDEDOR
             {
                 AR_Show.DZ_Canvas.SetActive(false);
             }
-            EventTriggerListener.Get(Win_button).onClick -= Win_Button;
-            EventTriggerListener.Get(Lost_button).onClick -= Lost_Button;
+            if (Win_button != null) EventTriggerListener.Get(Win_button).onClick -= Win_Button;
+            if (Lost_button != null) EventTriggerListener.Get(Lost_button).onClick -= Lost_Button;
         }
         //你赢了，应该让牛屁股受伤
         public static void Win_Button(GameObject obj)
