@@ -10,8 +10,9 @@ using Xunit;
 public class ARTests : TestHost
 {
     static System.Action<ARLabel, GameObject> labelHook;
-    [System.Runtime.CompilerServices.ModuleInitializer] // before any test swaps it
-    internal static void KeepLabelHook() { labelHook = ARLabel.OnTarGameObjInst; }
+    static System.Func<ARLabel, string> nameHook;
+    [System.Runtime.CompilerServices.ModuleInitializer] // before any test swaps them
+    internal static void KeepLabelHook() { labelHook = ARLabel.OnTarGameObjInst; nameHook = ARLabel.pGetTarNameFunc; }
 
     static bool Logged(string part) => Host.Logs.Any(l => l.Contains(part));
 
@@ -44,18 +45,24 @@ public class ARTests : TestHost
         Assert.All(model.GetComponentsInChildren<Collider>(true), c => Assert.False(c.enabled));
         var label = target.GetComponent<ARLabel>();
         Assert.Same(model, label.GetEXDate("tar"));
+        ARLabel.OnTarGameObjInst = labelHook; ARLabel.pGetTarNameFunc = nameHook; // a label with no child records, its own hooks
+        var bare = Make("bare");
+        Make("new_daxiang", bare.transform);
+        var bareLabel = bare.AddComponent<ARLabel>();
+        Host.Run(1f);
+        Assert.Equal("new_daxiang", ((GameObject)bareLabel.GetEXDate("tar")).name);
         Assert.Empty(Host.Exceptions);
 
         label.childrenObj[0].lPos = new Vector3(1, 2, 3);
         string data = label.SerializeInfo();
         string saved = Host.ResourcesPath, dir = Path.Combine(Persistent, "res", "_RalmeVan/cache/ARLableCache");
         Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(dir, label.GetHashCode() + ".txt"), data);
-        label.childrenObj = null;
-        try { Host.ResourcesPath = Path.Combine(Persistent, "res"); label.DeserializeInfo(); }
+        File.WriteAllText(Path.Combine(dir, "new_eyu.txt"), data);
+        var later = Make("new_eyu").AddComponent<ARLabel>(); // the same page in a later run
+        try { Host.ResourcesPath = Path.Combine(Persistent, "res"); later.DeserializeInfo(); }
         finally { Host.ResourcesPath = saved; }
-        Assert.Equal("new_eyu_1", label.childrenObj[0].name);
-        Assert.Equal(new Vector3(1, 2, 3), label.childrenObj[0].lPos);
+        Assert.Equal("new_eyu_1", later.childrenObj[0].name);
+        Assert.Equal(new Vector3(1, 2, 3), later.childrenObj[0].lPos);
     }
 
     [Fact] // J08 branches
@@ -63,11 +70,15 @@ public class ARTests : TestHost
     {
         PageHost.StartAR();
         File.WriteAllText(Path.Combine(Persistent, "RES/t1/t1"), "[manifest]\nnew_daxiang: common gone\nnew_eyu: common\n");
+        File.Copy(Path.Combine(Persistent, "RES/t1/new_hema"), Path.Combine(Persistent, "RES/t1/new_fake")); // no asset of its name
+        Table.GetInst("ARConfig").UnReg(); // no AR config yet: UpdateARConfig makes it
         ARFuncSet.UpdateARConfig("t1", null);
         Host.Frame(2);
         var daxiang = PageHost.Build("new_daxiang");
         var hema = PageHost.Build("new_none"); // no bundle at all
+        PageHost.Build("new_fake");
         Host.Run(1f);
+        Assert.Empty(Host.Exceptions);
         Assert.True(Logged("error:load preRES:") && Logged("ab is null,inst:new_daxiang"));
         Assert.True(Logged("A error happened when load: new_none in path:") && Logged("ab is null,inst:new_none"));
         Assert.Equal(0, daxiang.transform.GetChild(0).childCount + hema.transform.GetChild(0).childCount);
@@ -116,6 +127,7 @@ public class ARTests : TestHost
         Assert.NotEqual(Matrix4x4.identity, patch.GetMatrix("_MATRIX_MVP"));
         var handle = target.GetComponent<DIYTrackerHandle>();
         Assert.Same(handle, DIYTrackerHandle.CurrentFound);
+        target.GetComponent<TrackableBehaviour>().HostSetStatus(TrackableBehaviour.Status.EXTENDED_TRACKED);
 
         PageHost.Lost(target);
         Assert.Equal(DrawableTracker.DrawState.Lost, states.Last());

@@ -68,6 +68,10 @@ public class DownloadTests : TestHost
     public void MissingFileAsksForATapWhichFetchesOnlyWhatIsMissing()
     {
         string res = Path.Combine(Persistent, "server"), t1 = Path.Combine(res, "mojing", "assets", "TTL_ANDROID", "RES", "t1");
+        Server.ResFolder = res; // a fresh install and no Manifest on the server: a failure, not "up to date"
+        Scene();
+        Assert.True(Host.RunUntil(() => showMassage.text == "下载失败，请触碰屏幕继续下载资源", 600));
+        Host.Reset();
         foreach (var f in Directory.GetFiles(Sample, "*", SearchOption.AllDirectories))
             Directory.CreateDirectory(Path.GetDirectoryName(f.Replace(Sample, Path.Combine(res, "mojing", "assets", "TTL_ANDROID"))));
         foreach (var f in Directory.GetFiles(Sample, "*", SearchOption.AllDirectories)) File.Copy(f, f.Replace(Sample, Path.Combine(res, "mojing", "assets", "TTL_ANDROID")));
@@ -111,11 +115,16 @@ public class DownloadTests : TestHost
     public void ManifestParsingComparisonAndLocalCheck()
     {
         var rm = Make("ResMgr").AddComponent<ResMgr>();
+        (Table.GetInst("Main") ?? new Table("Main")).SetValue("ResRoot", "RES");
+        Host.Frame(); // Start
+        Assert.Equal("/t1/RES_a", rm.GetSubPath(rm.RootPath + "/t1/RES_a"));
         Assert.Null(rm.ResolveMainfest(""));
         var l = rm.ResolveMainfest("path:/t1/a#size:12#hash:AB\r\npath:/t1/b#size:3#hash:CD\r\n");
         Assert.Equal(("/t1/b", 3f, "CD"), (l[1].InAppPath, l[1].Size, l[1].Hash));
         string root = rm.RootPath = Path.Combine(Persistent, "RES");
         Directory.CreateDirectory(root + "/t1");
+        File.WriteAllText(root + "/Manifest", ""); // a fresh install: an empty local manifest
+        Assert.Empty(rm.SimpleCheckLocalRes());
         File.WriteAllText(root + "/Manifest", "path:/t1/a#size:12#hash:AB\npath:/t1/b#size:3#hash:CD\npath:/t1/c#size:2#hash:EF\n");
         File.WriteAllText(root + "/Manifest_old", "path:/t1/a#size:12#hash:AB\npath:/t1/b#size:3#hash:XX\npath:/t1/c#size:1#hash:EF\n");
         Assert.Equal(new[] { "/t1/b", "/t1/c" }, rm.CompareMainfest().Select(f => f.InAppPath));

@@ -33,7 +33,7 @@ namespace RalmeVan
         /// </summary>
         public static void UpdateARConfig(string partName, Action callback)
         {
-            Table arConfig = Table.GetInst("ARConfig");
+            Table arConfig = Table.GetInst("ARConfig") ?? new Table("ARConfig");
             if (arConfig != null)
             {// 1.告诉ARConfig 资源路径
                 arConfig.SetValue("RESPath", Application.persistentDataPath + "/" + Table.GetInst("Main").GetValue("ResRoot").ToString() + "/" + partName);

@@ -91,7 +91,7 @@ namespace RalmeVan
         {
             if (EXDate == null)
             {
-                EXDate = new Table(childrenObj[0].name);
+                EXDate = new Table(childrenObj != null && childrenObj.Length > 0 ? childrenObj[0].name : name);
             }
             EXDate.SetValue(key, value);
         }
@@ -130,7 +130,7 @@ namespace RalmeVan
                 {
                     al.LoadAssetGameObj(ab[0], tarName, (objInst)=>
                     {
-                        if (OnTarGameObjInst != null)
+                        if (OnTarGameObjInst != null && objInst != null)
                         {
                             OnTarGameObjInst(inst, objInst);
                         }
@@ -159,6 +159,7 @@ namespace RalmeVan
             if (childrenObj == null)
             {
                 Debug.Log("执行序列化但info为null");
+                return null;
             }
             MemoryStream rems = new MemoryStream();
             BinaryFormatter bf = new BinaryFormatter();
@@ -170,7 +171,7 @@ namespace RalmeVan
 
         public void DeserializeInfo()
         {
-            TextAsset datText = Resources.Load<TextAsset>("_RalmeVan/cache/ARLableCache/" + GetHashCode());
+            TextAsset datText = Resources.Load<TextAsset>("_RalmeVan/cache/ARLableCache/" + name);
             string dat = datText.text;
             byte[] data = Convert.FromBase64String(dat);
             MemoryStream ms = new MemoryStream(data);

@@ -60,10 +60,11 @@ namespace RalmeVan.ARTexture
         {
             yield return new WaitForEndOfFrame();
 
-            Texture2D tex = mImgTool.getCamRender(Camera.main, new Rect(0, 0, Screen.width, Screen.height));
+            Camera c = cam != null ? cam : Camera.main;
+            Texture2D tex = mImgTool.getCamRender(c, new Rect(0, 0, Screen.width, Screen.height));
 
-            Matrix4x4 P = GL.GetGPUProjectionMatrix(Camera.main.projectionMatrix, false);
-            Matrix4x4 V = Camera.main.worldToCameraMatrix;
+            Matrix4x4 P = GL.GetGPUProjectionMatrix(c.projectionMatrix, false);
+            Matrix4x4 V = c.worldToCameraMatrix;
             GameObject mPlane = GameObject.CreatePrimitive(PrimitiveType.Quad);
             mPlane.transform.parent = tar.tar.transform;
             mPlane.transform.localPosition = Vector3.zero;

@@ -157,6 +157,7 @@ namespace RalmeVan
             CameraDevice.CameraDirection cd = CameraDevice.Instance.GetCameraDirection();
             bool cr = false;
             CameraDevice.Instance.Stop();
+            cr = CameraDevice.Instance.Deinit();
             Debug.Log("deinit:" + cr);
             CoroutineWrapper.EXES(0.2f, () =>
             {

@@ -64,6 +64,7 @@ namespace RalmeVan
                 abm = (AssetBundleManifest)www.assetBundle.LoadAsset("AssetBundleManifest");//载入Manifest文件
                 www.assetBundle.Unload(false);
             }
+            www.Dispose();
 
             if (callback != null)
             {
@@ -112,6 +113,7 @@ namespace RalmeVan
                         }
                     }
                     result = null;
+                    tmpWWW.Dispose();
                     break;
                 }
                 result[i + 1] = tmpWWW.assetBundle;
@@ -175,9 +177,12 @@ namespace RalmeVan
             {
                 //载入对应的prefabRES
                 UnityEngine.Object obj = ab.LoadAsset(name);
-                UnityEngine.Object result1 = obj;
-                result = Instantiate(result1) as GameObject;
-                result.name = name;
+                UnityEngine.Object result1 = obj as GameObject;
+                if (result1 != null)
+                {
+                    result = Instantiate(result1) as GameObject;
+                    result.name = name;
+                }
                 
             }
 

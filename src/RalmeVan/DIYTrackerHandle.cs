@@ -37,8 +37,8 @@ namespace RalmeVan
         }
 
         /// <summary>
-        /// Kept in find order, so the last entry is the newest. Each found adds one entry and each
-        /// lost removes one.
+        /// Kept in find order, so the last entry is the newest. A handler is listed once: a found
+        /// moves it to the end and a lost removes it.
         /// </summary>
         public static List<DIYTrackerHandle> allFound=new List<DIYTrackerHandle>();
 
@@ -117,6 +117,7 @@ namespace RalmeVan
             if (OnForL != null) OnForL(true, this);
             if (Glob_OnForL != null) Glob_OnForL(true, this);
             else Debug.LogWarning("Glob_OnForL is null");
+            DIYTrackerHandle.allFound.Remove(this);
             DIYTrackerHandle.allFound.Add(this);
         }
 

@@ -116,6 +116,14 @@ namespace RalmeVan
             //等待更新完成
             yield return StartCoroutine(ResMgr.Inst.CheckResUpdate());
 
+            //没有取到网上的Manifest时按下载失败处理，触碰屏幕后重试
+            if (!ResMgr.Inst.stateInfo.getWebMainfest)
+            {
+                show_massage.GetComponent<Text>().text = "下载失败，请触碰屏幕继续下载资源";
+                load_is_start = false;
+                yield break;
+            }
+
             //过滤分类为第一层的待下载资源
             Hashtable tfinfo = ResMgr.Inst.FilterLstByLayer(ResMgr.Inst.WaitForDownLst, 1);
             //提取键名为t1的待下载列表

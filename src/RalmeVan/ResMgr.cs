@@ -167,10 +167,16 @@ namespace RalmeVan
                 lock (mutex_genManifest)
                 {
                     Debug.Log("GenResManifest START");
-                    GetInfo(di, sw);
-                    sw.Flush();
-                    sw.Close();
-                    stateInfo.genLocalMainfestOver = true;
+                    try
+                    {
+                        GetInfo(di, sw);
+                        sw.Flush();
+                    }
+                    finally
+                    {
+                        sw.Close();
+                        stateInfo.genLocalMainfestOver = true;
+                    }
                     Debug.Log("GenResManifest OVER");
                 }
             };
@@ -227,14 +233,14 @@ namespace RalmeVan
 
             List<FInfo> res = new List<FInfo>();
             // Splitting on '\n' and then trimming each line drops a trailing '\r', so CRLF files
-            // parse too. Every line needs three '#' fields, and the value after the last ':' of
-            // each field is used.
+            // parse too. Every line needs the fields "path:", "#size:" and "#hash:" (a path may hold
+            // '#'), and the value after the last ':' of each field is used.
             string[] lines = content.Trim().Split('\n');
             for (int i = 0; i < lines.Length; i++)
             {
                 // 解析一行
                 string line = lines[i].Trim();
-                string[] finfo = line.Split('#');
+                string[] finfo = line.Split(new string[] { "#size:", "#hash:" }, System.StringSplitOptions.None);
                 FInfo oFInfo = new FInfo();
                 oFInfo.InAppPath = finfo[0].Substring(finfo[0].LastIndexOf(":") + 1);
                 oFInfo.Size = float.Parse(finfo[1].Substring(finfo[1].LastIndexOf(":") + 1));
@@ -290,7 +296,7 @@ namespace RalmeVan
         /// <returns></returns>
         public List<FInfo> SimpleCheckLocalRes()
         {
-            List<FInfo> lst = ResolveMainfest(File.ReadAllText(RootPath + "/Manifest"));
+            List<FInfo> lst = ResolveMainfest(File.ReadAllText(RootPath + "/Manifest")) ?? new List<FInfo>();
             // The loop runs backwards so removals do not skip entries. A missing file stays in the
             // list. A file with the same size is dropped, and its hash is not checked.
             for (int i = lst.Count - 1; i >= 0; i--)
@@ -313,10 +319,11 @@ namespace RalmeVan
         /// <returns></returns>
         public string GetSubPath(string fullPath)
         {
-            // Everything up to the last occurrence of ResRoot is cut. For example, with ResRoot
-            // "Res", ".../Res/a/b.png" becomes "/a/b.png".
-            string res = fullPath.Replace(config.GetValue("ResRoot").ToString(), "|");
-            return res.Substring(res.LastIndexOf("|") + 1);
+            // Everything up to the first folder named ResRoot is cut. For example, with ResRoot
+            // "Res", ".../Res/a/Res_b.png" becomes "/a/Res_b.png".
+            string root = "/" + config.GetValue("ResRoot").ToString() + "/";
+            string res = fullPath.Replace('\\', '/');
+            return res.Substring(res.IndexOf(root) + root.Length - 1);
         }
 
         /// <summary>
@@ -430,7 +437,7 @@ namespace RalmeVan
         }
 
         /// <summary>
-        /// Aborting a running scan means genLocalMainfestOver is never set for that run.
+        /// A scan that fails or is aborted still closes Manifest and sets genLocalMainfestOver.
         /// </summary>
         private void OnDestroy()
         {

@@ -102,13 +102,16 @@ namespace Vuforia
         public bool IsInitialized { get; private set; }
         public bool IsStarted { get; private set; }
 
+        // As the real camera: Init on an initialized camera fails; Deinit (after Stop) resets it.
         public bool Init(CameraDirection cameraDirection)
         {
+            if (IsInitialized) return false;
             direction = cameraDirection;
             IsInitialized = true;
             return true;
         }
 
+        public bool Deinit() { IsStarted = false; IsInitialized = false; return true; }
         public bool Start() { IsStarted = IsInitialized; return IsStarted; }
         public bool Stop() { IsStarted = false; return true; }
         public CameraDirection GetCameraDirection() { return direction; }
