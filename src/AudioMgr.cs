@@ -185,7 +185,7 @@ public class AudioMgr : MonoBehaviour
 
     public bool IsPlaying(MusicLayer layer)
     {
-        return audioSourceLayers[(int)(layer)].isPlaying;
+        return audioSourceLayers[(int)(layer)] != null && audioSourceLayers[(int)(layer)].isPlaying;
     }
 
     IEnumerator UpdateList()

@@ -20,10 +20,9 @@ public class ElleDor_XiongDa_texiao : MonoBehaviour {
         // frame ends.
         yield return new WaitForEndOfFrame();
 
-        Debug.Log(paizi.name);
-
         if (paizi != null)
         {
+            Debug.Log(paizi.name);
             paizi.SetActive(false);
         }
     }

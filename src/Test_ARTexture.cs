@@ -10,9 +10,10 @@ public class Test_ARTexture: MonoBehaviour
     public Camera cam;
 
     ARTransformTar art;
+    System.Action<bool, DIYTrackerHandle> onForL;
     IEnumerator Start()
     {
-        DIYTrackerHandle.Glob_OnForL += (b, t) => {
+        DIYTrackerHandle.Glob_OnForL += onForL = (b, t) => {
             if (!b)
             {
                 DIYTrackerHandle.SetChildrenVisiable(tar, b);
@@ -25,6 +26,11 @@ public class Test_ARTexture: MonoBehaviour
         };
         yield return new WaitForSeconds(1.5f);
         ARTools.SetFocus();
+    }
+
+    void OnDestroy()
+    {
+        DIYTrackerHandle.Glob_OnForL -= onForL;
     }
 
     void Update()

@@ -53,14 +53,14 @@ public class VisualLog4U3D : MonoBehaviour
         switch (type)
         {
             case LogType.Log:
-                // Each list keeps at most 100 entries, and the oldest are dropped first.
-                addList(lst_log, new StrPare(logString, stackTrace), 100);   break;
+                // Each list keeps at most MaxLine entries, and the oldest are dropped first.
+                addList(lst_log, new StrPare(logString, stackTrace), MaxLine);   break;
 
             case LogType.Warning:
-                addList(lst_warming, new StrPare(logString, stackTrace), 100); break;
+                addList(lst_warming, new StrPare(logString, stackTrace), MaxLine); break;
             default:
                 // default covers Error, Assert and Exception.
-                addList(lst_error, new StrPare(logString , stackTrace), 100); break;
+                addList(lst_error, new StrPare(logString , stackTrace), MaxLine); break;
         }
     }
 

@@ -71,9 +71,9 @@ public class maotouying_new : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Named Destroy, not OnDestroy, so Unity never calls it by itself.
+	/// Stops the background music layer when the owl is destroyed.
 	/// </summary>
-	void Destroy(){
+	void OnDestroy(){
 		if(AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.BG))
 		{
 			AudioMgr.Inst.ClearLayer(AudioMgr.MusicLayer.BG);

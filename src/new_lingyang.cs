@@ -26,6 +26,7 @@ public class new_lingyang : MonoBehaviour
         //随机产生0-4之间的数
         random_num = Random.Range(0, 5);
         //实例化高光特效
+        Destroy(Texiao);
         Texiao = (GameObject)Instantiate(Resources.Load("XQ_Resources/XQ_ElleDor/new_lingyang_texiao"));
         //随机播放配音
         music_manager_elledor_new.CL_EL("_CL_" + random_num);

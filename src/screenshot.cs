@@ -15,6 +15,7 @@ public class screenshot : MonoBehaviour
         {
             Rect rect1 = new Rect(0, 0, Screen.width, Screen.height);
             Texture2D tex = new Texture2D((int)rect1.width, (int)rect1.height, TextureFormat.RGB24, false);
+            Destroy(Screen_Texture);
             Screen_Texture = tex;
             tex.ReadPixels(rect1, 0, 0);
             tex.Apply();

@@ -37,7 +37,7 @@ public class tuboshu_test : MonoBehaviour {
         }
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
-        if (Physics.Raycast(ray, out hit))
+        if (chuizi != null && Physics.Raycast(ray, out hit))
         {
             if (hit.transform.gameObject.tag == "tile"|| hit.transform.gameObject.tag == "songshu")
             {
