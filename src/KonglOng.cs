@@ -26,6 +26,7 @@ public class KonglOng : MonoBehaviour {
             {
                 TeXiao = (GameObject)Instantiate(Resources.Load("XQ_Resources/XQ_YinYueHui/"+DIYTrackerHandle.CurrentFound.name+"_texiao"));//点击特效  
                 TeXiao.transform.position = gameObject.transform.position;
+                StopAllCoroutines();
                 StartCoroutine(wait());
             }          
         }

@@ -71,7 +71,10 @@ public class Loading : MonoBehaviour {
         while (displayProgress < toProgress)
         {
             int x = UnityEngine.Random.Range(0, 5);
-            hander.GetComponent<Image>().sprite = sprites[x];
+            if (hander != null)
+            {
+                hander.GetComponent<Image>().sprite = sprites[x];
+            }
             ++displayProgress;
             if (hander_haigui != null)
             {

@@ -19,8 +19,8 @@ public class WACowboy : MonoBehaviour {
     private float SuccesTime;
     private float FalseTime;
 
-    private float SuccesAllTime;
-    private float FalseAllTime;
+    public float SuccesAllTime;
+    public float FalseAllTime;
     private bool CountSuccesTime;
     private bool CountFalseTime;
 
@@ -80,8 +80,7 @@ public class WACowboy : MonoBehaviour {
         if (CountSuccesTime == true)
         {
             SuccesTime += Time.deltaTime;
-            // SuccesAllTime is never assigned and stays 0, so the gun fires on the first frame of
-            // counting.
+            // SuccesAllTime comes from the prefab; at 0 the gun fires on the first frame of counting.
             if (SuccesTime >= SuccesAllTime)
             {
                 CountSuccesTime = false;
@@ -125,8 +124,14 @@ public class WACowboy : MonoBehaviour {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
                 Debug.Log("你点击了屏幕！");
-                // Reruns Start for a fresh random choice; Animator bools set by earlier runs stay
-                // true.
+                // Clears the last run's bools and timers, then reruns Start for a fresh random choice.
+                CowBoyAnimator.SetBool(FirstAnim, false);
+                CowBoyAnimator.SetBool(SecondAnim, false);
+                CowBoyAnimator.SetBool(FireAnim, false);
+                CountSuccesTime = false;
+                CountFalseTime = false;
+                SuccesTime = 0;
+                FalseTime = 0;
                 StartCoroutine(Start());
             }
         }

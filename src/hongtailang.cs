@@ -117,8 +117,8 @@ public class hongtailang : MonoBehaviour
                             guo_cai[x].SetActive(true);
                             GetComponentInChildren<Animator>().CrossFade(anim[x], 0.0f);
                         }
-                        // Each tap starts a fresh wait, and earlier ones are not stopped, so quick
-                        // taps can reveal several plates.
+                        // Each tap stops the earlier wait and starts a fresh one for this dish.
+                        StopAllCoroutines();
                         StartCoroutine(wait());
                     }
                     //yinxiao

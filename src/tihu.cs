@@ -42,7 +42,7 @@ public class tihu : MonoBehaviour {
 
 		Transform T = btf.FindByName("cg568.com");
 
-		if(T != null) {
+		if(T != null && shitou != T.gameObject) {
 
 			shitou = T.gameObject;
 

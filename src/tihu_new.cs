@@ -167,7 +167,7 @@ public class tihu_new : MonoBehaviour {
 		}
 	}
 
-	void Destroy() {
+	void OnDestroy() {
 
 		Destroy(texiao);
 

@@ -26,7 +26,7 @@ public partial class wugui_paodao : MonoBehaviour {
 
 			wugui_position_1 = T.transform.gameObject;
 
-			position[0] = wugui_position_1.transform.position;
+			position[0] = wugui_position_1.transform.localPosition;
 		}
 
 		BTFind btf_1 = new BTFind(transform);
@@ -37,7 +37,7 @@ public partial class wugui_paodao : MonoBehaviour {
 			
 			wugui_position_2 = T1.transform.gameObject;
 			
-			position[1] = wugui_position_2.transform.position;
+			position[1] = wugui_position_2.transform.localPosition;
 		}
 
 		BTFind btf_2 = new BTFind(transform.parent);

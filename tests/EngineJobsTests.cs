@@ -10,12 +10,14 @@ using Xunit;
 /// <summary>J07 loading screen, J12 model scale and turn, J53 timer, J57 thread hand-off and spinner, J60 tree search and Table.</summary>
 public class EngineJobsTests : TestHost
 {
-    [Fact]
-    public void J07_Loading_ClimbsToHundredThenLoadsTheLevel()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)] // a loading scene without the Handle object
+    public void J07_Loading_ClimbsToHundredThenLoadsTheLevel(bool handle)
     {
         Loading.load_screen_name = "AR_Show";
         var c = Make("Canvas"); var ld = c.AddComponent<Loading>();
-        Make("Handle", c.transform, typeof(Image));
+        if (handle) Make("Handle", c.transform, typeof(Image));
         var text = ld.L_show = Make("L_show", c.transform, typeof(Text)).GetComponent<Text>();
         var bar = ld.progress_Test = Make("Slider", c.transform, typeof(Slider)).GetComponent<Slider>();
         var seen = new List<string>();

@@ -150,6 +150,12 @@ public class Pages1Tests : TestHost
         Lost(t);
         Assert.True(In(up, "New State"));
         Assert.False(On<tihu_new>(t) || Has("new_tihu_texiao") || tihu_collider.Trigg_Bool);
+        PageHost.Found(t);
+        up.GetComponent<tihu_new>().texiao_show();
+        Host.Run(0.15f);
+        UnityEngine.Object.Destroy(up); // the model goes while the splash and its loop are on
+        Host.Frame(2);
+        Assert.False(Has("new_tihu_texiao") || Playing(L.BG) != null);
     }
 
     [Fact]
@@ -157,12 +163,17 @@ public class Pages1Tests : TestHost
     {
         var t = Open(typeof(AR_tihu), "new_tihu");
         GameObject up = Part(t, "tihu_Up"), rock = Part(t, "cg568.com");
+        Vector3 home = rock.transform.position;
         rock.AddComponent<tihu>(); // the older model's stone script
         Host.Run(0.2f);
         Assert.Equal("new_tihu_shui", Playing(L.Other2));
         for (int i = 0; i < 20; i++) { Host.Run(2.2f); Tap(t); if (In(up, "anim1")) break; } // until it throws the stone
         Assert.True(In(up, "anim1"));
         Assert.True(Host.RunUntil(() => In(up, "anim2"), 5f)); // the stone reached the boat
+        UnityEngine.Random.InitState(1);
+        PageHost.Lost(t); Host.Run(4f); Tap(t);                 // a tap while the page is away
+        PageHost.Found(t); Host.Run(1.1f); Tap(t);              // a tap on the stone in the boat puts it back
+        Assert.Equal(home, rock.transform.position);
     }
 
     [Fact]
@@ -218,6 +229,12 @@ public class Pages1Tests : TestHost
         Lost(t);
         Assert.False(On<wugui_paodao>(t));
         Assert.Null(PageHost.Model(t).transform.Find("paodao(Clone)"));
+        var m = PageHost.Model(t);                          // the script starting on a page seen off the origin
+        UnityEngine.Object.Destroy(m.GetComponent<wugui_paodao>());
+        m.AddComponent<wugui_paodao>().enabled = false;
+        t.transform.position = new Vector3(0, 0, 1);
+        PageHost.Found(t); Host.Run(2f); Tap(t);
+        Assert.Equal(Part(t, "wugui_weizhi_" + (In(t, "anim1") ? 1 : 0)).transform.position, Part(t, "wugui_position").transform.position);
     }
 
     [Fact]
@@ -244,6 +261,10 @@ public class Pages1Tests : TestHost
         }
         Host.Run(2.2f);
         Tap(t);
+        Host.Run(2.2f);
+        Tap(t); // the next dish as soon as the voice ends
+        Host.Run(0.6f);
+        Assert.True(pots.Any(p => Part(t, p).activeSelf)); // its pot stays until its own plate comes
         Lost(t); // before the plate comes
         Host.Run(3f);
         Assert.True(In(t, "anim3"));

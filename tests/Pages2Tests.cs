@@ -174,11 +174,12 @@ public class Pages2Tests : TestHost
         for (int i = 1; i <= 4; i++) Make("Pos" + i).transform.position = new Vector3(i, 0, 0);
         m.AddComponent<KonglOng>();
         PageHost.Found(t);
-        Tap(t);
+        for (int i = 0; i < 3; i++) { Tap(t); Host.Frame(); }
         Assert.Equal(m.transform.position, KonglOng.TeXiao.transform.position);
         var first = KonglOng.TeXiao;
         Host.Run(5.1f);                                         // the dinosaur moved to a spot, with a new effect
         Assert.True(first == null && KonglOng.TeXiao != null); // the tap's effect is gone after its Destroy_time
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Destroy_dexiao>()); // one move for three taps
         Assert.Contains(m.transform.position.x, new[] { 1f, 2f, 3f, 4f });
         NoErrors();
     }
@@ -351,15 +352,25 @@ public class Pages2Tests : TestHost
     [Fact]
     public void J41_WACowboy()
     {
-        var cb = Make("cowboy", null, typeof(AudioSource), typeof(AudioSource), typeof(Animator), typeof(WACowboy));
+        UnityEngine.Random.InitState(14);
+        var proto = Make("cowboy", null, typeof(AudioSource), typeof(AudioSource), typeof(Animator), typeof(WACowboy));
+        proto.SetActive(false);
+        var delay = typeof(WACowboy).GetField("SuccesAllTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        delay.SetValue(proto.GetComponent<WACowboy>(), 1f);     // the delay the prefab holds
+        var cb = UnityEngine.Object.Instantiate(proto);
+        cb.SetActive(true);
         Host.Frame(5);
         var an = An(cb);
-        Assert.True(an.GetBool("Succes") != an.GetBool("false"));
-        Assert.Equal(an.GetBool("Succes"), an.GetBool("FireGun"));   // the success act fires the gun at once
-        an.SetBool("Succes", false); an.SetBool("false", false);
+        Assert.True(an.GetBool("Succes") && !an.GetBool("false") && !an.GetBool("FireGun")); // the success act; the gun waits
+        Host.Run(1f);
+        Assert.True(an.GetBool("FireGun"));
         Host.SetTouches(new Touch { phase = TouchPhase.Began });
         Host.Frame(3);
-        Assert.Equal(an.GetBool("FireGun"), an.GetBool("Succes") || an.GetBool("false"));  // a tap replays once the gun fired
+        Assert.True(an.GetBool("Succes") && !an.GetBool("false") && !an.GetBool("FireGun")); // a tap replays from a clean start
+        Host.Run(0.5f);
+        Host.SetTouches(new Touch { phase = TouchPhase.Began }); // a tap while the gun waits
+        Host.Run(1.1f);
+        Assert.True(an.GetBool("false") && !an.GetBool("Succes") && !an.GetBool("FireGun")); // the other act alone
         NoErrors();
     }
 
