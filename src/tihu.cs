@@ -115,7 +115,18 @@ public class tihu : MonoBehaviour {
 	}
 	
 	
+	// A physics step, and so OnTriggerStay, does not come every frame, while a tap lasts one frame:
+	// the boat is kept from the physics callbacks and the tap is read in Update.
+	Collider boat;
 	void OnTriggerStay (Collider other) {
+		if (other.name == "tihu_coli_boat") boat = other;
+	}
+
+	void OnTriggerExit (Collider other) {
+		if (other == boat) boat = null;
+	}
+
+	void Stayed (Collider other) {
 		
 		if (other.name == "tihu_coli_boat") {
 			
@@ -147,6 +158,8 @@ public class tihu : MonoBehaviour {
 	}
 
 	void Update(){
+
+		if (boat != null) Stayed(boat);
 
 		//点击拉动巨石看能不能走路
 

@@ -44,7 +44,18 @@ public class tihu_collider : MonoBehaviour
         }
 
     }
+    // A physics step, and so OnTriggerStay, does not come every frame, while a tap lasts one frame:
+    // the stone is kept from the physics callbacks and the tap is read in Update.
+    Collider stone;
     void OnTriggerStay(Collider other)
+    {
+        stone = other;
+    }
+    void Update()
+    {
+        if (stone != null) Stayed(stone);
+    }
+    void Stayed(Collider other)
     {
         if (Input.GetMouseButtonDown(0))
         {
@@ -68,5 +79,6 @@ public class tihu_collider : MonoBehaviour
     void OnTriggerExit()
     {
         Trigg_Bool = false;
+        stone = null;
     }
 }
