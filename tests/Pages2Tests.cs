@@ -355,8 +355,7 @@ public class Pages2Tests : TestHost
         UnityEngine.Random.InitState(14);
         var proto = Make("cowboy", null, typeof(AudioSource), typeof(AudioSource), typeof(Animator), typeof(WACowboy));
         proto.SetActive(false);
-        var delay = typeof(WACowboy).GetField("SuccesAllTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-        delay.SetValue(proto.GetComponent<WACowboy>(), 1f);     // the delay the prefab holds
+        proto.GetComponent<WACowboy>().SuccesAllTime = 1f;      // the delay the prefab holds
         var cb = UnityEngine.Object.Instantiate(proto);
         cb.SetActive(true);
         Host.Frame(5);
