@@ -177,10 +177,10 @@ namespace RalmeVan
             {
                 //载入对应的prefabRES
                 UnityEngine.Object obj = ab.LoadAsset(name);
-                UnityEngine.Object result1 = obj as GameObject;
-                if (result1 != null)
+                GameObject prefab = obj as GameObject;
+                if (prefab != null)
                 {
-                    result = Instantiate(result1) as GameObject;
+                    result = Instantiate(prefab);
                     result.name = name;
                 }
                 
