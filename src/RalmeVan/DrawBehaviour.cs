@@ -14,8 +14,7 @@ namespace RalmeVan
 
         public static DrawBehaviour Attach(GameObject obj)
         {
-            DrawBehaviour db = obj.AddComponent<DrawBehaviour>();
-            return db;
+            return obj.AddComponent<DrawBehaviour>();
         }
 
         void Start()
