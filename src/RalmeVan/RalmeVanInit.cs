@@ -164,9 +164,9 @@ namespace RalmeVan
                 }
             };
             loader.Load();
-            Pro_xiazai tpt = FindObjectOfType<Pro_xiazai>();
+            Pro_xiazai progressBar = FindObjectOfType<Pro_xiazai>();
             //进度条在下载一个以后，get方法引用此类，设置进度条的值
-            tpt.WWW_value = loader;
+            progressBar.WWW_value = loader;
         }
 
         public void To_Exit()
