@@ -147,19 +147,19 @@ namespace RalmeVan
         /// <summary>
         /// 生产版本描述
         /// </summary>
-        public void GenResManifest(string rewind=null)
+        public void GenResManifest(string rootDir=null)
         {
             // Cleared here, before the thread starts, so the polling loop cannot see a true left
             // from an earlier run.
             stateInfo.genLocalMainfestOver = false;
 
-            // A non-null rewind replaces RootPath as both the scanned directory and the place
+            // A non-null rootDir replaces RootPath as both the scanned directory and the place
             // Manifest is written.
-            DirectoryInfo di = new DirectoryInfo(rewind==null?RootPath: rewind);
+            DirectoryInfo di = new DirectoryInfo(rootDir==null?RootPath: rootDir);
 
             // Opened without append on the calling thread, so Manifest is truncated before the
             // scan. The worker thread closes it.
-            StreamWriter sw = new StreamWriter((rewind == null ? Path.Combine(RootPath, "Manifest").Replace('\\', '/') : Path.Combine(rewind, "Manifest").Replace('\\', '/')), false);
+            StreamWriter sw = new StreamWriter((rootDir == null ? Path.Combine(RootPath, "Manifest").Replace('\\', '/') : Path.Combine(rootDir, "Manifest").Replace('\\', '/')), false);
 
             ThreadStart ts = delegate ()
             {
