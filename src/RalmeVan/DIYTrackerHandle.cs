@@ -133,18 +133,18 @@ namespace RalmeVan
             DIYTrackerHandle.allFound.Remove(this);
         }
 
-        public static void SetChildrenVisiable(GameObject obj, bool f)
+        public static void SetChildrenVisiable(GameObject obj, bool visible)
         {
             // Passing true includes inactive children.
             Renderer[] r = obj.GetComponentsInChildren<Renderer>(true);
             Collider[] c = obj.GetComponentsInChildren<Collider>(true);
             foreach (var item in r)
             {
-                item.enabled = f;
+                item.enabled = visible;
             }
             foreach (var item in c)
             {
-                item.enabled = f;
+                item.enabled = visible;
             }
         }
         

@@ -62,14 +62,14 @@ namespace RalmeVan
         public static bool UnReg(Table t)
         {
             // Returns whether t was registered.
-            bool f = Table.allInst.Contains(t);
+            bool registered = Table.allInst.Contains(t);
 
-            if (f)
+            if (registered)
             {
                 Table.allInst.Remove(t);
             }
 
-            return f;
+            return registered;
         }
 
         /// <summary>
