@@ -18,11 +18,11 @@ namespace ALDEDOR
 				yield return new WaitForEndOfFrame ();
 			} while (this.transform.GetChild (0).childCount <= 0);
 
-			BTFind xx = new BTFind (this.transform);
-			Transform xy = xx.FindByName (this.gameObject.name + "(Clone)", 0);
+			BTFind btf = new BTFind (this.transform);
+			Transform clone = btf.FindByName (this.gameObject.name + "(Clone)", 0);
 
-			if (xy != null) {
-				prefab_Model = xy.transform.gameObject;
+			if (clone != null) {
+				prefab_Model = clone.transform.gameObject;
 				// Handlers are only hooked when the clone is found, so a missing clone leaves the
 				// page without show and lost handling.
 				this.GetComponent<RalmeVan.DrawBehaviour> ().OnTarShow += Showed;	

@@ -28,11 +28,11 @@ namespace ALDEDOR
                 yield return new WaitForEndOfFrame();//使用WaitForEndOfFrame方法确保模型能够被加载完毕
             } while (transform.GetChild(0).childCount <= 0);
 
-            BTFind btf33 = new BTFind(transform);
-            Transform xy = btf33.FindByName(gameObject.name + "(Clone)");
-            if (xy != null)
+            BTFind btf = new BTFind(transform);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)");
+            if (clone != null)
             {
-                prefab_Model = xy.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 // The added component starts disabled. It runs only while the target is shown.
                 prefab_Model.AddComponent<dapengche_new>().enabled = false;
                 GetComponent<RalmeVan.DrawBehaviour>().OnTarShow += new Action<RalmeVan.DrawableTracker, GameObject>(Showed);
@@ -40,10 +40,10 @@ namespace ALDEDOR
 
 
             }
-            Transform xx1 = btf33.FindByName("D_dapengche");
-            if (xx1 != null)
+            Transform dapengche = btf.FindByName("D_dapengche");
+            if (dapengche != null)
             {
-                D_dapengche = xx1.gameObject;
+                D_dapengche = dapengche.gameObject;
 
             }
         }

@@ -29,11 +29,11 @@ namespace ALDEDOR
                 yield return new WaitForEndOfFrame();
             } while (transform.GetChild(0).childCount <= 0);
             BTFind btf3 = new BTFind(this.transform);
-            Transform xy = btf3.FindByName(this.gameObject.name + "(Clone)");
-            if (xy != null)
+            Transform clone = btf3.FindByName(this.gameObject.name + "(Clone)");
+            if (clone != null)
             {
                 //给DrawBehaviour脚本传入预设体(展示动画)
-                prefab_Model = xy.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 prefab_Model.AddComponent<SetBool>().enabled = false;
                 GetComponent<DrawBehaviour>().OnTarShow += Showed;
                 GetComponent<DIYTrackerHandle>().OnForL += XQ_onforL;

@@ -16,11 +16,11 @@ namespace ALDEDOR
 				yield return new WaitForEndOfFrame ();
 			} while (this.transform.GetChild (0).childCount <= 0);
 			
-			BTFind xx = new BTFind (this.transform);
-			Transform xy = xx.FindByName (this.gameObject.name + "(Clone)", 0);
+			BTFind btf = new BTFind (this.transform);
+			Transform clone = btf.FindByName (this.gameObject.name + "(Clone)", 0);
 			
-			if (xy != null) {
-				prefab_Model = xy.transform.gameObject;
+			if (clone != null) {
+				prefab_Model = clone.transform.gameObject;
 				// songshu_new is added disabled and toggled by page show and loss.
 				prefab_Model.AddComponent<songshu_new>();
 				prefab_Model.GetComponent<songshu_new>().enabled  =false;

@@ -22,11 +22,11 @@ namespace ALDEDOR
 				yield return new WaitForEndOfFrame ();
 			} while (this.transform.GetChild (0).childCount <= 0);
 			
-			BTFind xx = new BTFind (this.transform);
-			Transform xy = xx.FindByName (this.gameObject.name + "(Clone)", 0);
+			BTFind btf = new BTFind (this.transform);
+			Transform clone = btf.FindByName (this.gameObject.name + "(Clone)", 0);
 			
-			if (xy != null) {
-				prefab_Model = xy.transform.gameObject;
+			if (clone != null) {
+				prefab_Model = clone.transform.gameObject;
 
 				this.GetComponent<RalmeVan.DrawBehaviour> ().OnTarShow += Showed;
 				this.GetComponent<RalmeVan.DIYTrackerHandle> ().OnForL += XQ_onforL;
@@ -36,9 +36,9 @@ namespace ALDEDOR
 			}
 
 			// Looked up even when the clone was not found; if "tihu_Up" is absent, Showed throws.
-			Transform xx1 = xx.FindByName ("tihu_Up", 0);
-			if (xx1 != null) {
-				tihu_up = xx1.gameObject;
+			Transform up = btf.FindByName ("tihu_Up", 0);
+			if (up != null) {
+				tihu_up = up.gameObject;
 			}
 		}
 		void Showed(RalmeVan.DrawableTracker D, GameObject G)

@@ -24,11 +24,11 @@ namespace ALDEDOR
 			} while (this.transform.GetChild (0).childCount <= 0);
 			
 			
-			BTFind xx = new BTFind (this.transform);
-			Transform xy = xx.FindByName (this.gameObject.name + "(Clone)", 0);
+			BTFind btf = new BTFind (this.transform);
+			Transform clone = btf.FindByName (this.gameObject.name + "(Clone)", 0);
 			
-			if (xy != null) {
-				prefab_Model = xy.transform.gameObject;
+			if (clone != null) {
+				prefab_Model = clone.transform.gameObject;
 
 				prefab_Model.AddComponent<wugui_paodao>();
 				prefab_Model.GetComponent<wugui_paodao>().enabled = false;

@@ -21,11 +21,11 @@ namespace ALDEDOR
 				yield return new WaitForEndOfFrame ();
 			} while (this.transform.GetChild (0).childCount <= 0);
 			
-				BTFind xx = new BTFind (this.transform);
-				Transform xy = xx.FindByName (this.gameObject.name + "(Clone)", 0);
+				BTFind btf = new BTFind (this.transform);
+				Transform clone = btf.FindByName (this.gameObject.name + "(Clone)", 0);
 			
-				if (xy != null) {
-					prefab_Model = xy.transform.gameObject;
+				if (clone != null) {
+					prefab_Model = clone.transform.gameObject;
 
 					// The SetBool is added switched off, so tapping does nothing until something
 					// enables it.
