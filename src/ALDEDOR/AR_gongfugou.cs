@@ -24,13 +24,13 @@ namespace ALDEDOR
             } while (transform.GetChild(0).childCount <= 0);
 
 
-            BTFind btf33 = new BTFind(transform);
+            BTFind finder = new BTFind(transform);
             // The spawned model is expected to be named after this card plus "(Clone)"; if it
             // isn't found, no handlers are hooked up and this card never reacts.
-            Transform prefab33 = btf33.FindByName(gameObject.name + "(Clone)", 0);
-            if (prefab33 != null)
+            Transform clone = finder.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = prefab33.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 BTFind btf = new BTFind(transform);
                 Transform middle = btf.FindByName("Bip001 R Hand", 0);
                 if (middle != null)

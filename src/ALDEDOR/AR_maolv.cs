@@ -27,11 +27,11 @@ namespace ALDEDOR
             } while (transform.GetChild(0).childCount <= 0);
 
 
-            BTFind btf33 = new BTFind(transform);
-            Transform prefab33 = btf33.FindByName(gameObject.name + "(Clone)", 0);
-            if (prefab33 != null)
+            BTFind btf = new BTFind(transform);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = prefab33.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
 
 
 

@@ -21,12 +21,12 @@ namespace ALDEDOR
             } while (transform.GetChild(0).childCount <= 0);
 
 
-            BTFind btf33 = new BTFind(transform);
-            Transform prefab33 = btf33.FindByName(gameObject.name + "(Clone)", 0);
+            BTFind btf = new BTFind(transform);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
             // The effect part is looked up only when the model clone is present.
-            if (prefab33 != null)
+            if (clone != null)
             {
-                prefab_Model = prefab33.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
 
 
 
@@ -35,8 +35,8 @@ namespace ALDEDOR
                 prefab_Model.GetComponent<SetBool>().enabled = false;
 
 
-                BTFind btt22 = new BTFind(transform);
-                Transform tuzi_add = btt22.FindByName("AM130_005_004", 0);
+                BTFind btf2 = new BTFind(transform);
+                Transform tuzi_add = btf2.FindByName("AM130_005_004", 0);
                 if (tuzi_add != null)
                 {
                     tuzi_add_Teixao = tuzi_add.transform.gameObject;

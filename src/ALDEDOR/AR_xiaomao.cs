@@ -23,20 +23,20 @@ namespace ALDEDOR
             } while (transform.GetChild(0).childCount <= 0);
 
 
-            BTFind btf33 = new BTFind(transform);
-            Transform prefab33 = btf33.FindByName(gameObject.name + "(Clone)", 0);
-            if (prefab33 != null)
+            BTFind btf = new BTFind(transform);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = prefab33.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
 
 
-                BTFind btt22 = new BTFind(transform);
+                BTFind btf2 = new BTFind(transform);
                 // The part named "mao_texiao" gets the effect script. If it is missing, no effect
                 // is added.
-                Transform unity = btt22.FindByName("mao_texiao", 0);
-                if (unity != null)
+                Transform mao_add = btf2.FindByName("mao_texiao", 0);
+                if (mao_add != null)
                 {
-                    mao_add_texiao = unity.transform.gameObject;
+                    mao_add_texiao = mao_add.transform.gameObject;
                     mao_add_texiao.AddComponent<ElleDor_texiao>();
                 }
 

@@ -21,11 +21,11 @@ namespace ALDEDOR
             } while (transform.GetChild(0).childCount <= 0);
 
 
-            BTFind btf33 = new BTFind(transform);
-            Transform prefab33 = btf33.FindByName(gameObject.name + "(Clone)", 0);
-            if (prefab33 != null)
+            BTFind btf = new BTFind(transform);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = prefab33.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
 
 
 
@@ -37,7 +37,7 @@ namespace ALDEDOR
 
             // Runs even when the clone is missing. xiong_add_texiao can then be null, but Showed
             // and XQ_onforL are not registered in that case either.
-            Transform xiong_add = btf33.FindByName("xiong_texiao", 0);
+            Transform xiong_add = btf.FindByName("xiong_texiao", 0);
             if (xiong_add != null)
             {
                 xiong_add_texiao = xiong_add.transform.gameObject;

@@ -28,18 +28,18 @@ namespace ALDEDOR
             } while (transform.GetChild(0).childCount <= 0);
 
 
-            BTFind btf33 = new BTFind(transform);
-            Transform prefab33 = btf33.FindByName(gameObject.name + "(Clone)", 0);
-            if (prefab33 != null)
+            BTFind btf = new BTFind(transform);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = prefab33.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
 
 
-                BTFind btt22 = new BTFind(transform);
-                Transform unity = btt22.FindByName("zhu_texiao", 0);
-                if (unity != null)
+                BTFind btf2 = new BTFind(transform);
+                Transform zhu_add = btf2.FindByName("zhu_texiao", 0);
+                if (zhu_add != null)
                 {
-                    zhu_add_texiao = unity.transform.gameObject;
+                    zhu_add_texiao = zhu_add.transform.gameObject;
                     // Added enabled, unlike zhu_new, so it does not wait for Showed.
                     zhu_add_texiao.AddComponent<ElleDor_texiao>();
                 }
