@@ -27,10 +27,10 @@ namespace ALDEDOR
             BTFind btf = new BTFind(transform);
             // The spawned model is named after this object plus "(Clone)"; if none is found, no
             // events are hooked and the scene stays inert.
-            Transform temp = btf.FindByName(gameObject.name + "(Clone)", 0);
-            if (temp != null)
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = temp.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 prefab_Model.AddComponent<haozhu>();
                 // Added disabled so the behaviour only runs once the page has been recognised.
                 prefab_Model.GetComponent<haozhu>().enabled = false;

@@ -23,10 +23,10 @@ namespace ALDEDOR
             while (transform.GetChild(0).childCount <= 0) yield return new WaitForEndOfFrame();
 
             BTFind btf = new BTFind(transform);
-            Transform temp = btf.FindByName(gameObject.name + "(Clone)", 0);
-            if (temp != null)
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = temp.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 // Looked up scene-wide by name rather than under this target; a null result makes
                 // the AddComponent calls throw.
                 liebao = GameObject.Find("LT_liebao");
@@ -39,10 +39,10 @@ namespace ALDEDOR
                 BTFind btf2 = new BTFind(transform);
                 // The bird and meat lookups may fail; Showed and XQ_onforL dereference these
                 // fields unconditionally, so all three must exist in the prefab.
-                Transform temp2 = btf2.FindByName("LT_tuTengNiao", 0);
-                if (temp2 != null)
+                Transform bird = btf2.FindByName("LT_tuTengNiao", 0);
+                if (bird != null)
                 {
-                    tutengniao = temp2.transform.gameObject;
+                    tutengniao = bird.transform.gameObject;
                     tutengniao.AddComponent<SetBool>();
                     tutengniao.GetComponent<SetBool>().enabled = false;
 
@@ -51,10 +51,10 @@ namespace ALDEDOR
                 }
 
                 BTFind btf3 = new BTFind(transform);
-                Transform temp3 = btf3.FindByName("rou", 0);
-                if (temp3 != null)
+                Transform meat = btf3.FindByName("rou", 0);
+                if (meat != null)
                 {
-                    rou = temp3.transform.gameObject;
+                    rou = meat.transform.gameObject;
                     rou.AddComponent<liebao_tutengniao>();
                     rou.GetComponent<liebao_tutengniao>().enabled = false;
                     // The meat stays hidden until its behaviour shows it; Showed hides it again on
@@ -63,11 +63,11 @@ namespace ALDEDOR
                 }
 
                 BTFind btf4 = new BTFind(transform);
-                Transform temp4 = btf4.FindByName("Box001", 0);
-                if (temp4 != null)
+                Transform leopard_meat = btf4.FindByName("Box001", 0);
+                if (leopard_meat != null)
                 {
                     // Box001 is the meat rendered on the leopard, made visible in Showed.
-                    liebao_rou = temp4.transform.gameObject;
+                    liebao_rou = leopard_meat.transform.gameObject;
                 }
 
 

@@ -20,11 +20,11 @@ namespace ALDEDOR
             while (transform.GetChild(0).childCount <= 0) yield return new WaitForEndOfFrame();
 
             BTFind btf = new BTFind(transform);
-            Transform temp = btf.FindByName(gameObject.name + "(Clone)", 0);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
 
-            if (temp != null)
+            if (clone != null)
             {
-                prefab_Model = temp.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 prefab_Model.AddComponent<ma_new>().enabled = false;
 
                 GetComponent<RalmeVan.DrawBehaviour>().OnTarShow += Showed;
@@ -33,10 +33,10 @@ namespace ALDEDOR
 
             // Runs even if the model was not found, but the handlers are then never hooked, so
             // niuzai is only used when both lookups succeeded.
-            Transform temp2 = btf.FindByName("NiuZAI", 0);
-            if (temp2 != null)
+            Transform cowboy = btf.FindByName("NiuZAI", 0);
+            if (cowboy != null)
             {
-                niuzai = temp2.transform.gameObject;
+                niuzai = cowboy.transform.gameObject;
                 niuzai.AddComponent<ma_niuzai>();
                 niuzai.GetComponent<ma_niuzai>().enabled = false;
             }
@@ -55,10 +55,10 @@ namespace ALDEDOR
             }
             BTFind btf = new BTFind(transform);
             // Hides the cowboy's gun mesh each time the page is shown.
-            Transform temp4 = btf.FindByName("ma_niuzai_qiang", 0);
-            if (temp4 != null)
+            Transform gun = btf.FindByName("ma_niuzai_qiang", 0);
+            if (gun != null)
             {
-                temp4.GetComponent<MeshRenderer>().enabled = false;
+                gun.GetComponent<MeshRenderer>().enabled = false;
             }
         }
 

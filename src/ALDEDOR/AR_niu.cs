@@ -22,11 +22,11 @@ namespace ALDEDOR
             while (transform.GetChild(0).childCount <= 0) yield return new WaitForEndOfFrame();
 
             BTFind btf = new BTFind(transform);
-            Transform temp = btf.FindByName(gameObject.name + "(Clone)", 0);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
 
-            if (temp != null)
+            if (clone != null)
             {
-                prefab_Model = temp.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 prefab_Model.AddComponent<niu_niu>();
                 prefab_Model.GetComponent<niu_niu>().enabled = false;
 
@@ -34,10 +34,10 @@ namespace ALDEDOR
                 GetComponent<RalmeVan.DIYTrackerHandle>().OnForL += XQ_onforL;
             }
 
-            Transform temp2 = btf.FindByName("DD_niuzai", 0);
-            if (temp2 != null)
+            Transform cowboy = btf.FindByName("DD_niuzai", 0);
+            if (cowboy != null)
             {
-                niuzai = temp2.transform.gameObject;
+                niuzai = cowboy.transform.gameObject;
                 niuzai.AddComponent<niu_niuzai>();
                 niuzai.GetComponent<niu_niuzai>().enabled = false;
             }

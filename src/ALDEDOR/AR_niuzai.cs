@@ -20,11 +20,11 @@ namespace ALDEDOR
             while (transform.GetChild(0).childCount <= 0) yield return new WaitForEndOfFrame();
 
             BTFind btf = new BTFind(transform);
-            Transform temp = btf.FindByName(gameObject.name + "(Clone)", 0);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
 
-            if (temp != null)
+            if (clone != null)
             {
-                prefab_Model = temp.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 prefab_Model.AddComponent<niuZai_texiao>();
                 prefab_Model.GetComponent<niuZai_texiao>().enabled = false;
 

@@ -17,10 +17,10 @@ namespace ALDEDOR
             while (transform.GetChild(0).childCount <= 0) yield return new WaitForEndOfFrame();
 
             BTFind btf = new BTFind(transform);
-            Transform temp = btf.FindByName(gameObject.name + "(Clone)", 0);
-            if (temp != null)
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = temp.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 prefab_Model.AddComponent<SetBool>();
                 // SetBool is added disabled and is never enabled by this class.
                 prefab_Model.GetComponent<SetBool>().enabled = false;

@@ -19,11 +19,11 @@ namespace ALDEDOR
             while (transform.GetChild(0).childCount <= 0) yield return new WaitForEndOfFrame();
 
             BTFind btf = new BTFind(transform);
-            Transform temp = btf.FindByName(gameObject.name + "(Clone)", 0);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
 
-            if (temp != null)
+            if (clone != null)
             {
-                prefab_Model = temp.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
                 // AddComponent returns the new component, so it is disabled in the same step.
                 prefab_Model.AddComponent<tuboshu_add>().enabled = false;
 
@@ -33,10 +33,10 @@ namespace ALDEDOR
 
             // Searched even when the model was missing; Showed uses tuboshu_scripts unguarded, so
             // the object must exist.
-            Transform temp2 = btf.FindByName("tuboshu_scripts", 0);
-            if (temp2 != null)
+            Transform scripts = btf.FindByName("tuboshu_scripts", 0);
+            if (scripts != null)
             {
-                tuboshu_scripts = temp2.transform.gameObject;
+                tuboshu_scripts = scripts.transform.gameObject;
                 tuboshu_scripts.AddComponent<tuboshu_test>();
                 tuboshu_scripts.GetComponent<tuboshu_test>().enabled = false;
             }
