@@ -16,28 +16,28 @@ public class houzi : MonoBehaviour {
     private IEnumerator Start ()
     {
             yield return new WaitForEndOfFrame();
-        BTFind icon = new BTFind(transform);
-        Transform result_icon = icon.FindByName("polySurface12", MatchCondition.Equals);
-        if (result_icon != null)
-            taozi = result_icon.gameObject;
-        Transform result_icon22 = icon.FindByName("Wan01Bone004", MatchCondition.Equals);
-        if (result_icon22 != null)
-          wan[0]= result_icon22.gameObject;
-        Transform result_icon122 = icon.FindByName("Wan02Bone003", MatchCondition.Equals);
-        if (result_icon122 != null)
-            wan[1] = result_icon122.gameObject;
-            Transform result_icon122e = icon.FindByName("Wan03Bone002", MatchCondition.Equals);
-            if (result_icon122e != null)
+        BTFind btf = new BTFind(transform);
+        Transform tao = btf.FindByName("polySurface12", MatchCondition.Equals);
+        if (tao != null)
+            taozi = tao.gameObject;
+        Transform wan1 = btf.FindByName("Wan01Bone004", MatchCondition.Equals);
+        if (wan1 != null)
+          wan[0]= wan1.gameObject;
+        Transform wan2 = btf.FindByName("Wan02Bone003", MatchCondition.Equals);
+        if (wan2 != null)
+            wan[1] = wan2.gameObject;
+            Transform wan3 = btf.FindByName("Wan03Bone002", MatchCondition.Equals);
+            if (wan3 != null)
             {
-                houzi_gameobject = result_icon122e.gameObject;
-                wan[2] = result_icon122e.gameObject;
+                houzi_gameobject = wan3.gameObject;
+                wan[2] = wan3.gameObject;
             }
          
-        BTFind icon1 = new BTFind(transform);
-        Transform result_icon11 = icon1.FindByName("taozi_new", MatchCondition.Equals);
-        if (result_icon11 != null)
+        BTFind btf2 = new BTFind(transform);
+        Transform taozi_new = btf2.FindByName("taozi_new", MatchCondition.Equals);
+        if (taozi_new != null)
             {
-                AR_houzi.taozi_new = result_icon11.transform.gameObject;
+                AR_houzi.taozi_new = taozi_new.transform.gameObject;
                 AR_houzi.taozi_new.SetActive(false);
             }
 

@@ -38,17 +38,17 @@ namespace ALDEDOR
             You_win.GetComponent<Image>().enabled = false;
             You_lose = GameObject.Find("D_you_lost");
             You_lose.GetComponent<Image>().enabled = false;
-            BTFind icon = new BTFind(tran);
-            Transform result_icon = icon.FindByName("niu_position", MatchCondition.Equals);
-            if (result_icon != null)
+            BTFind btf = new BTFind(tran);
+            Transform niu_position = btf.FindByName("niu_position", MatchCondition.Equals);
+            if (niu_position != null)
             {
-                niu_texiao_position = result_icon.gameObject;
+                niu_texiao_position = niu_position.gameObject;
             }
 
-            Transform result_icon1 = icon.FindByName("D_niu", MatchCondition.Equals);
-            if (result_icon1 != null)
+            Transform niu = btf.FindByName("D_niu", MatchCondition.Equals);
+            if (niu != null)
             {
-                D_niu = result_icon1.gameObject;
+                D_niu = niu.gameObject;
             }
 
         }

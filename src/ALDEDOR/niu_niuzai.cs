@@ -11,11 +11,11 @@ namespace ALDEDOR
     // Use this for initialization
     void Start ()
     {
-        BTFind icon = new BTFind(transform);
-        Transform result_icon = icon.FindByName("DD_niuzai", MatchCondition.Equals);
-        if (result_icon != null)
+        BTFind btf = new BTFind(transform);
+        Transform niuzai = btf.FindByName("DD_niuzai", MatchCondition.Equals);
+        if (niuzai != null)
         {
-            niuzai_new = result_icon.gameObject;
+            niuzai_new = niuzai.gameObject;
         }
     }
 	
