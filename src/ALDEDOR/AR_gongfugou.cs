@@ -32,18 +32,18 @@ namespace ALDEDOR
             {
                 prefab_Model = clone.transform.gameObject;
                 BTFind btf = new BTFind(transform);
-                Transform middle = btf.FindByName("Bip001 R Hand", 0);
-                if (middle != null)
+                Transform hand = btf.FindByName("Bip001 R Hand", 0);
+                if (hand != null)
                 {
                     // The effect script is added only when the bone or part is present, so a model
                     // without it still works.
-                    middle.transform.gameObject.AddComponent<gou_texiao>();
+                    hand.transform.gameObject.AddComponent<gou_texiao>();
                 }
                 BTFind btf2 = new BTFind(transform);
-                Transform middle2 = btf2.FindByName("OilTank001", 0);
-                if (middle2 != null)
+                Transform oil_tank = btf2.FindByName("OilTank001", 0);
+                if (oil_tank != null)
                 {
-                    middle2.transform.gameObject.AddComponent<gou_texiao>();
+                    oil_tank.transform.gameObject.AddComponent<gou_texiao>();
                 }
                 // Starts disabled so nothing plays until the card is shown.
                 prefab_Model.AddComponent<gongfugou_new>().enabled = false;

@@ -72,30 +72,30 @@ namespace ALDEDOR
         /// </summary>
         void start_find()
         {
-            BTFind b = new BTFind(transform);
-            Transform tao = b.FindByName("polySurface12", 0);
+            BTFind btf = new BTFind(transform);
+            Transform tao = btf.FindByName("polySurface12", 0);
             if (tao != null)
             {
                 houzi.taozi = tao.gameObject;
             }
-            Transform wan1 = b.FindByName("Wan01Bone004", 0);
+            Transform wan1 = btf.FindByName("Wan01Bone004", 0);
             if (wan1 != null)
             {
                 houzi.wan[0] = wan1.gameObject;
             }
-            Transform wan2 = b.FindByName("Wan02Bone003", 0);
+            Transform wan2 = btf.FindByName("Wan02Bone003", 0);
             if (wan2 != null)
             {
                 houzi.wan[1] = wan2.gameObject;
             }
-            Transform wan3 = b.FindByName("Wan03Bone002", 0);
+            Transform wan3 = btf.FindByName("Wan03Bone002", 0);
             if (wan3 != null)
             {
                 houzi.wan[2] = wan3.gameObject;
             }
 
-            BTFind c = new BTFind(transform);
-            Transform taozi = c.FindByName("taozi_new", 0);
+            BTFind btf2 = new BTFind(transform);
+            Transform taozi = btf2.FindByName("taozi_new", 0);
             if (taozi != null)
             {
                 taozi_new = taozi.transform.gameObject;

@@ -62,22 +62,22 @@ namespace ALDEDOR
         void Start_Find()
         {
 
-            BTFind guo0 = new BTFind(transform);
-            Transform g0 = guo0.FindByName("guo0", 0);
+            BTFind btf = new BTFind(transform);
+            Transform g0 = btf.FindByName("guo0", 0);
             if (g0 != null)
             {
                 hongtailang.guo_cai[0] = g0.gameObject;
                 hongtailang.guo_cai[0].SetActive(false);
             }
 
-            Transform g1 = guo0.FindByName("guo1", 0);
+            Transform g1 = btf.FindByName("guo1", 0);
             if (g1 != null)
             {
                 hongtailang.guo_cai[1] = g1.gameObject;
                 hongtailang.guo_cai[1].SetActive(false);
             }
 
-            Transform g2 = guo0.FindByName("guo2", 0);
+            Transform g2 = btf.FindByName("guo2", 0);
             if (g2 != null)
             {
                 hongtailang.guo_cai[2] = g2.gameObject;
@@ -87,7 +87,7 @@ namespace ALDEDOR
 
 
 
-            // The finders are interchangeable, so Box005 and the rest are looked up with guo0 as
+            // The finders are interchangeable, so Box005 and the rest are looked up with btf as
             // well.
             BTFind pan_find = new BTFind(transform);
             Transform pan0 = pan_find.FindByName("Box004", 0);
@@ -96,19 +96,19 @@ namespace ALDEDOR
                 hongtailang.pan_cai[0] = pan0.transform.gameObject;
             }
 
-            Transform pan1 = guo0.FindByName("Box005", 0);
+            Transform pan1 = btf.FindByName("Box005", 0);
             if (pan1 != null)
             {
                 hongtailang.pan_cai[1] = pan1.transform.gameObject;
             }
 
-            Transform pan2 = guo0.FindByName("cg568.com", 0);
+            Transform pan2 = btf.FindByName("cg568.com", 0);
             if (pan2 != null)
             {
                 hongtailang.pan_cai[2] = pan2.transform.gameObject;
             }
 
-            Transform chan = guo0.FindByName("Rectangle20", 0);
+            Transform chan = btf.FindByName("Rectangle20", 0);
             if (chan != null)
             {
                 hongtailang.chanzi = chan.transform.gameObject;

@@ -61,11 +61,11 @@ namespace ALDEDOR
 
         void start_Find()
         {
-            BTFind lv = new BTFind(transform);
-            Transform lv_lv = lv.FindByName("lv_Circle001", 0);
-            if (lv_lv != null)
+            BTFind btf = new BTFind(transform);
+            Transform circle = btf.FindByName("lv_Circle001", 0);
+            if (circle != null)
             {
-                lv_guo = lv_lv.gameObject;
+                lv_guo = circle.gameObject;
             }
         }
 
