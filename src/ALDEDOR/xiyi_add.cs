@@ -46,27 +46,27 @@ namespace ALDEDOR
                 xiyi_position[2] = pos2.gameObject;
             }
 
-            Transform x = btf.FindByName("xiyi_new");
-            if (x != null)
+            Transform mascot = btf.FindByName("xiyi_new");
+            if (mascot != null)
             {
-                xiyi_new = x.gameObject;
+                xiyi_new = mascot.gameObject;
                 // Requires xiyi_position0 to exist whenever xiyi_new is found.
                 xiyi_new.transform.position = xiyi_position[0].transform.position;
             }
 
-            Transform y = btf.FindByName("Object004");
-            if(y != null)
+            Transform body = btf.FindByName("Object004");
+            if(body != null)
             {
-                xiyi.xiyi1 = y.gameObject;
+                xiyi.xiyi1 = body.gameObject;
                 // The original texture is kept so each new move can restore it after a prop
                 // changed it.
                 xiyi_Old_texture = xiyi.xiyi1.GetComponentInChildren<Renderer>().material.mainTexture;
             }
 
-            Transform z = btf.FindByName("Bip001");
-            if(z != null)
+            Transform bip = btf.FindByName("Bip001");
+            if(bip != null)
             {
-                xiyi_collider = z.gameObject;
+                xiyi_collider = bip.gameObject;
                 // The trigger script is added to Bip001 so contact events come from the mascot's
                 // bone.
                 xiyi_collider.gameObject.AddComponent<xiyi>();
@@ -83,10 +83,10 @@ namespace ALDEDOR
             if(xiyi.xiyi1 == null)
             {
                 BTFind btf = new BTFind(transform);
-                Transform y = btf.FindByName("Object004");
-                if (y != null)
+                Transform body = btf.FindByName("Object004");
+                if (body != null)
                 {
-                    xiyi.xiyi1 = y.gameObject;
+                    xiyi.xiyi1 = body.gameObject;
                 }
             }
 
