@@ -42,15 +42,15 @@ namespace ALDEDOR
                 // up if this object is found.
                 niuzai.gameObject.AddComponent<AR_niu_niuzai>();
             }
-            Transform tt1 = btf.FindByName("D_niu", false);
-            if (tt1 != null)
+            Transform niu = btf.FindByName("D_niu", false);
+            if (niu != null)
             {
-                obj_niu = tt1.gameObject;
+                obj_niu = niu.gameObject;
             }
-            Transform tt2 = btf.FindByName("DD_niuzai", false);
-            if (tt2 != null)
+            Transform herder = btf.FindByName("DD_niuzai", false);
+            if (herder != null)
             {
-                obj_niuzai = tt2.gameObject;
+                obj_niuzai = herder.gameObject;
             }
 
         }
