@@ -6,7 +6,8 @@ namespace ALDEDOR
     public class AR_falao_obj : MonoBehaviour
     {
         /// <summary>
-        /// Static, so every instance shares one bandage state; only this file resets it, to false.
+        /// Static, so every instance shares one bandage state; Falao_kongzhi sets and clears it, and
+        /// a tap here clears it too.
         /// </summary>
         public static bool isBengdai = false;
         // A physics step, and so OnTriggerStay, does not come every frame, while a tap lasts one frame:
