@@ -27,11 +27,11 @@ namespace ALDEDOR
             } while (transform.GetChild(0).childCount <= 0);
 
 
-            BTFind btf33 = new BTFind(transform);
-            Transform prefab33 = btf33.FindByName(gameObject.name + "(Clone)", 0);
-            if (prefab33 != null)
+            BTFind btf = new BTFind(transform);
+            Transform clone = btf.FindByName(gameObject.name + "(Clone)", 0);
+            if (clone != null)
             {
-                prefab_Model = prefab33.transform.gameObject;
+                prefab_Model = clone.transform.gameObject;
 
 
 
@@ -61,11 +61,11 @@ namespace ALDEDOR
 
         void start_Find()
         {
-            BTFind lv = new BTFind(transform);
-            Transform lv_lv = lv.FindByName("lv_Circle001", 0);
-            if (lv_lv != null)
+            BTFind btf = new BTFind(transform);
+            Transform circle = btf.FindByName("lv_Circle001", 0);
+            if (circle != null)
             {
-                lv_guo = lv_lv.gameObject;
+                lv_guo = circle.gameObject;
             }
         }
 
