@@ -293,7 +293,7 @@ public class AR_Show : MonoBehaviour
     /// <summary>
     /// Fired when a drawn target is shown. Shows the VR button and the scale buttons.
     /// </summary>
-    void tarShow_Button(RalmeVan.DrawableTracker test, GameObject t)
+    void tarShow_Button(RalmeVan.DrawableTracker tracker, GameObject tar)
     {
         if (vr_On_Camera != null) { vr_On_Camera.SetActive(true); } else { Debug.Log("vr is destroy"); }
         add_button.SetActive(true);
@@ -354,7 +354,7 @@ public class AR_Show : MonoBehaviour
         else if (isVR && vr_On_Camera != null) { vr_On_Camera.SetActive(false); }
 
         // Every 50 frames unused assets are unloaded and a full collection is forced. At 30 fps
-        // this runs about 1.7 times per second.
+        // this runs about 0.6 times per second.
         if (Time.frameCount % 50 == 0)
         {
             Resources.UnloadUnusedAssets();
@@ -498,7 +498,7 @@ public class AR_Show : MonoBehaviour
 
         isVR = true;
      
-        CurrenFound_gameobject = Instantiate(GameObject.Find(DIYTrackerHandle.CurrentFound.name+"_1")) as GameObject;      
+        CurrenFound_gameobject = Instantiate(GameObject.Find(DIYTrackerHandle.CurrentFound.name+"_1"));      
         // Scaled up tenfold and turned 180 degrees about Y to face the viewer.
         CurrenFound_gameobject.transform.localScale = new Vector3(10, 10, 10);
 
