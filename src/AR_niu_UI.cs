@@ -18,28 +18,28 @@ public class AR_niu_UI : MonoBehaviour
     {
         // A button or image not found stays null and later SetActive calls on it throw.
         BTFind btf = new BTFind(this.transform);
-        Transform config = btf.FindByName("Win_Button_new");
-        if (config != null)
+        Transform winButton = btf.FindByName("Win_Button_new");
+        if (winButton != null)
         {
-            niu_win_Button = config.gameObject;
+            niu_win_Button = winButton.gameObject;
             niu_win_Button.SetActive(false);
         }
-        Transform config1 = btf.FindByName("Lost_Button_new");
-        if (config1 != null)
+        Transform loseButton = btf.FindByName("Lost_Button_new");
+        if (loseButton != null)
         {
-            niu_lose_Button = config1.gameObject;
+            niu_lose_Button = loseButton.gameObject;
             niu_lose_Button.SetActive(false);
         }
-        Transform config2 = btf.FindByName("D_you_win_new");
-        if (config2 != null)
+        Transform winImage = btf.FindByName("D_you_win_new");
+        if (winImage != null)
         {
-            niu_win_image = config2.gameObject;
+            niu_win_image = winImage.gameObject;
             niu_win_image.SetActive(false);
         }
-        Transform config3 = btf.FindByName("D_you_lost_new");
-        if (config3 != null)
+        Transform loseImage = btf.FindByName("D_you_lost_new");
+        if (loseImage != null)
         {
-            niu_lose_image = config3.gameObject;
+            niu_lose_image = loseImage.gameObject;
             niu_lose_image.SetActive(false);
         }
         // Find returns only active objects; a null here makes Update throw in the branch that uses
