@@ -5,7 +5,7 @@ public class AR_niu_niuzai : MonoBehaviour
     /// <summary>
     /// Result of the last roll: 0 means success, 1 means failure.
     /// </summary>
-    int x;
+    int roll;
 
     void Start()
     {
@@ -23,10 +23,10 @@ public class AR_niu_niuzai : MonoBehaviour
             //把拨牛角的bixu关闭
             GetComponentInChildren<BoxCollider>().enabled = false;
             //判断成功失败
-            x = Random.Range(0, 2);
+            roll = Random.Range(0, 2);
 
 
-            if (x == 0)
+            if (roll == 0)
             {
                 //施法成功
                 GetComponentInChildren<Animator>().CrossFade("anim3", 0f);
