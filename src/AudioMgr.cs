@@ -39,8 +39,7 @@ public class AudioMgr : MonoBehaviour
 
         public static ClipQeuen NewNode(AudioClip mclip, MusicLayer mlayer, MusicPlayType mtype)
         {
-            ClipQeuen res = new ClipQeuen() { clip = mclip, layer = mlayer, type = mtype };
-            return res;
+            return new ClipQeuen() { clip = mclip, layer = mlayer, type = mtype };
         }
 
         public static ClipQeuen PickFirst()

@@ -49,19 +49,13 @@ public class Show
 	public string GetNext()
 	{
 		
-		string name = ShowGUI.names[getIndex(true)];
-		
-		
-		return name;
+		return ShowGUI.names[getIndex(true)];
 	}
 	
 	public string GetLast()
 	{
 
-		string name = ShowGUI.names[getIndex(false)];
-		
-		
-		return name;
+		return ShowGUI.names[getIndex(false)];
 	}
 
 
