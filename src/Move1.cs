@@ -8,7 +8,7 @@ public class Move1 : MonoBehaviour
 {
     Vector2 oldPosition1;
     Vector2 oldPosition2;
-    Vector3 X = new Vector3(0.1f, 0.1f, 0.1f);
+    Vector3 lastScale = new Vector3(0.1f, 0.1f, 0.1f);
     public static float model_size = 0.1f;
 
 
@@ -29,7 +29,7 @@ public class Move1 : MonoBehaviour
 
     void add_Scale(GameObject obj)
     {
-        if (X.x < 0.2f)
+        if (lastScale.x < 0.2f)
         {
             // Each step multiplies the scale by 1.05, e.g. 0.1 becomes 0.105. Shrinking multiplies
             // by 0.95, so growing then shrinking gives 0.09975, not 0.1.
@@ -40,7 +40,7 @@ public class Move1 : MonoBehaviour
 
     void decrease_Scale(GameObject obj)
     {
-        if (X.x > 0.05f)
+        if (lastScale.x > 0.05f)
         {
             transform.localScale = transform.localScale - transform.localScale * 0.05f;
             model_size = transform.localScale.x;
@@ -53,14 +53,14 @@ public class Move1 : MonoBehaviour
 
         // Bounds are tested on the scale from before the step. For example, 0.1995 still passes
         // the 0.2 test and grows to about 0.209.
-        X = transform.localScale;
+        lastScale = transform.localScale;
 
-        if (X.x < 0.2f && Input.GetKeyDown("a"))
+        if (lastScale.x < 0.2f && Input.GetKeyDown("a"))
         {
             transform.localScale = transform.localScale + transform.localScale * 0.05f;
             model_size = transform.localScale.x;
         }
-        if (X.x > 0.05f && Input.GetKeyDown("d"))
+        if (lastScale.x > 0.05f && Input.GetKeyDown("d"))
         {
             transform.localScale = transform.localScale - transform.localScale * 0.05f;
             model_size = transform.localScale.x;
