@@ -37,16 +37,16 @@ public class KonglOng : MonoBehaviour {
         if (DIYTrackerHandle.CurrentFound.gameObject != null)
         {
             yield return new WaitForSeconds(5);
-            int x = Random.Range(0, 4);
-            if (gameObject.transform.position == Pos[x].transform.position)
+            int index = Random.Range(0, 4);
+            if (gameObject.transform.position == Pos[index].transform.position)
             {
-                int y = Random.Range(0, 4);
-                gameObject.transform.position = Pos[y].transform.position;
+                int newIndex = Random.Range(0, 4);
+                gameObject.transform.position = Pos[newIndex].transform.position;
                 TeXiao = (GameObject)Instantiate(Resources.Load("XQ_Resources/XQ_YinYueHui/" + DIYTrackerHandle.CurrentFound.name + "_texiao"));//孔灵鬼出现特效
             }
             else
             {
-                gameObject.transform.position = Pos[x].transform.position;
+                gameObject.transform.position = Pos[index].transform.position;
                 TeXiao = (GameObject)Instantiate(Resources.Load("XQ_Resources/XQ_YinYueHui/" + DIYTrackerHandle.CurrentFound.name + "_texiao"));//孔灵鬼出现特效
             }
             yield return new WaitForSeconds(1);
