@@ -41,16 +41,16 @@ public class Loading : MonoBehaviour {
         // While activation is held, Unity stops progress at 0.9, so this loop ends there.
         while (op.progress < 0.9f)
         {
-            // The integer Range excludes 5, so x is 0 to 4. Both arrays are indexed by the same x
+            // The integer Range excludes 5, so spriteIndex is 0 to 4. Both arrays are indexed by it
             // and need at least five entries.
-            int x = UnityEngine.Random.Range(0, 5);
+            int spriteIndex = UnityEngine.Random.Range(0, 5);
             if (hander != null)
             { 
-               hander.GetComponent<Image>().sprite = sprites[x];
+               hander.GetComponent<Image>().sprite = sprites[spriteIndex];
             }
             if(hander_haigui!= null)
             {
-                hander_haigui.GetComponent<Image>().sprite = haigui[x];
+                hander_haigui.GetComponent<Image>().sprite = haigui[spriteIndex];
             }
             // For example, 0.45 becomes 45, and the inner loop then steps the display one percent
             // per frame to catch up.
@@ -70,15 +70,15 @@ public class Loading : MonoBehaviour {
         toProgress = 100;
         while (displayProgress < toProgress)
         {
-            int x = UnityEngine.Random.Range(0, 5);
+            int spriteIndex = UnityEngine.Random.Range(0, 5);
             if (hander != null)
             {
-                hander.GetComponent<Image>().sprite = sprites[x];
+                hander.GetComponent<Image>().sprite = sprites[spriteIndex];
             }
             ++displayProgress;
             if (hander_haigui != null)
             {
-                hander_haigui.GetComponent<Image>().sprite = haigui[x];
+                hander_haigui.GetComponent<Image>().sprite = haigui[spriteIndex];
             }
             progress_Test.value = (displayProgress / 100);
             L_show.text = "正在加载 " + displayProgress + "%";

@@ -12,7 +12,7 @@ public class Pro_xiazai : MonoBehaviour
     private GameObject hander_haigui;
     public Sprite[] haigui = new Sprite[5];
     private float wugui_time;
-    int x;
+    int spriteIndex;
 
     public RalmeVan.WWWHelper WWW_value
     {
@@ -46,7 +46,7 @@ public class Pro_xiazai : MonoBehaviour
             // call.
             if ((int)wugui_time % 1 == 0)
             {
-                x = Random.Range(0, 5);
+                spriteIndex = Random.Range(0, 5);
             }
 
             if (hander_haigui != null)
@@ -54,7 +54,7 @@ public class Pro_xiazai : MonoBehaviour
                 if ((int)(progress * 100) < 98)
                 {
                     yield return new WaitForFixedUpdate();
-                    hander_haigui.GetComponent<Image>().sprite = haigui[x];
+                    hander_haigui.GetComponent<Image>().sprite = haigui[spriteIndex];
                 }
 
             }
