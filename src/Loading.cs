@@ -13,8 +13,8 @@ public class Loading : MonoBehaviour {
     public Text L_show;
     public Slider progress_Test;
     /// <summary>
-    /// Static. The caller must set load_screen_name before this scene starts, because Start reads
-    /// it once.
+    /// Not read anywhere. Start reads load_screen_name once, so the caller must set that before this
+    /// scene starts.
     /// </summary>
     public static string LoadName;
     private GameObject hander;
