@@ -28,16 +28,16 @@ public class GetCamTex : MonoBehaviour
     public void GetTexEX(System.Action<Texture2D> cb)
     {
         Vuforia.CameraDevice cd = Vuforia.CameraDevice.Instance;
-        Vuforia.Image.PIXEL_FORMAT formal;
+        Vuforia.Image.PIXEL_FORMAT format;
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            formal = Vuforia.Image.PIXEL_FORMAT.RGB888;
+            format = Vuforia.Image.PIXEL_FORMAT.RGB888;
         }
         else
         {
-            formal = Vuforia.Image.PIXEL_FORMAT.RGBA8888;
+            format = Vuforia.Image.PIXEL_FORMAT.RGBA8888;
         }
-        Vuforia.Image img = cd.GetCameraImage(formal);
+        Vuforia.Image img = cd.GetCameraImage(format);
         if (img == null)
         {
             Debug.LogError("pixel formal not suit");
