@@ -37,13 +37,13 @@ public class music_manager_elledor_new : MonoBehaviour
     /// The name is the given object's name plus the suffix. The busy check is always on BG,
     /// whatever layer is passed.
     /// </summary>
-    public static void yinxiao(GameObject found_GameObject,string language, AudioMgr.MusicLayer layer, AudioMgr.MusicPlayType type)
+    public static void yinxiao(GameObject found_GameObject,string suffix, AudioMgr.MusicLayer layer, AudioMgr.MusicPlayType type)
     {
         if (!AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.BG))
         {
             for (int i = 0; i < music_load.yinxiao.Length; i++)
             {
-                if (music_load.yinxiao[i].name == found_GameObject.name + language)
+                if (music_load.yinxiao[i].name == found_GameObject.name + suffix)
                 {
                     AudioMgr.Inst.PlayClip(music_load.yinxiao[i], layer, type);
                 }
@@ -52,15 +52,15 @@ public class music_manager_elledor_new : MonoBehaviour
     }
 
     /// <summary>
-    /// Guarded by the Name layer, not the target layer. The clip name must equal language exactly.
+    /// Guarded by the Name layer, not the target layer. The clip name must equal clip_name exactly.
     /// </summary>
-    public static void yinxiao(string language, AudioMgr.MusicLayer layer, AudioMgr.MusicPlayType type)
+    public static void yinxiao(string clip_name, AudioMgr.MusicLayer layer, AudioMgr.MusicPlayType type)
     {
         if (!AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Name))
         {
             for (int i = 0; i < music_load.yinxiao.Length; i++)
             {
-                if (music_load.yinxiao[i].name == language)
+                if (music_load.yinxiao[i].name == clip_name)
                 {
                     AudioMgr.Inst.PlayClip(music_load.yinxiao[i], layer, type);
                 }
@@ -71,13 +71,13 @@ public class music_manager_elledor_new : MonoBehaviour
     /// <summary>
     /// Queues on music_layer, but only while BG is idle.
     /// </summary>
-    public static void Win_or_Lost(string language,AudioMgr.MusicLayer music_layer)
+    public static void Win_or_Lost(string clip_name,AudioMgr.MusicLayer music_layer)
     {
         if (!AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.BG) )
         {
             for (int i = 0; i < music_load.Win_or_Lost.Length; i++)
             {
-                if (music_load.Win_or_Lost[i].name == language)
+                if (music_load.Win_or_Lost[i].name == clip_name)
                 {
                     AudioMgr.Inst.PlayClip(music_load.Win_or_Lost[i], music_layer, AudioMgr.MusicPlayType.Qeuen);
                 }
@@ -88,13 +88,13 @@ public class music_manager_elledor_new : MonoBehaviour
     /// <summary>
     /// Here the guard is the target layer itself.
     /// </summary>
-    public static void Win_or_Lost(string language, AudioMgr.MusicLayer music_layer,AudioMgr.MusicPlayType play_type)
+    public static void Win_or_Lost(string clip_name, AudioMgr.MusicLayer music_layer,AudioMgr.MusicPlayType play_type)
     {
         if (!AudioMgr.Inst.IsPlaying(music_layer))
         {
             for (int i = 0; i < music_load.Win_or_Lost.Length; i++)
             {
-                if (music_load.Win_or_Lost[i].name == language)
+                if (music_load.Win_or_Lost[i].name == clip_name)
                 {
                     AudioMgr.Inst.PlayClip(music_load.Win_or_Lost[i], music_layer, play_type);
                 }
@@ -105,11 +105,11 @@ public class music_manager_elledor_new : MonoBehaviour
     /// <summary>
     /// No busy check. The clip loops on Other2 until that layer is cleared.
     /// </summary>
-    public static void yinxiao_Loop(string language)
+    public static void yinxiao_Loop(string suffix)
     {
         for (int i = 0; i < music_load.yinxiao.Length; i++)
         {
-            if (music_load.yinxiao[i].name == curren_or_last_name + language)
+            if (music_load.yinxiao[i].name == curren_or_last_name + suffix)
             {
                 AudioMgr.Inst.PlayClip(music_load.yinxiao[i], AudioMgr.MusicLayer.Other2, AudioMgr.MusicPlayType.Loop);
             }
@@ -152,16 +152,16 @@ public class music_manager_elledor_new : MonoBehaviour
     }
 
     /// <summary>
-    /// The name is curren_or_last_name + EL_or_CL + language. Nothing starts while Other1 is
+    /// The name is curren_or_last_name + EL_or_CL + suffix. Nothing starts while Other1 is
     /// playing.
     /// </summary>
-    public static void CL_EL(string language)
+    public static void CL_EL(string suffix)
     {
         if (!AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other1))
         {
             for (int i = 0; i < music_load.yinxiao_cl.Length; i++)
             {
-                if (music_load.yinxiao_cl[i].name == curren_or_last_name + EL_or_CL + language && !AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other1))
+                if (music_load.yinxiao_cl[i].name == curren_or_last_name + EL_or_CL + suffix && !AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other1))
                 {
                     AudioMgr.Inst.PlayClip(music_load.yinxiao_cl[i], AudioMgr.MusicLayer.Other1, AudioMgr.MusicPlayType.Skip);
                 }
@@ -172,11 +172,11 @@ public class music_manager_elledor_new : MonoBehaviour
     /// <summary>
     /// The busy check stays on Other1 even when another layer is passed.
     /// </summary>
-    public static void CL_EL(string language, AudioMgr.MusicLayer CL_EL_layer, AudioMgr.MusicPlayType CL_EL_Type)
+    public static void CL_EL(string suffix, AudioMgr.MusicLayer CL_EL_layer, AudioMgr.MusicPlayType CL_EL_Type)
     {
         for (int i = 0; i < music_load.yinxiao_cl.Length; i++)
         {
-            if (music_load.yinxiao_cl[i].name == curren_or_last_name + EL_or_CL + language && !AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other1))
+            if (music_load.yinxiao_cl[i].name == curren_or_last_name + EL_or_CL + suffix && !AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other1))
             {
                 AudioMgr.Inst.PlayClip(music_load.yinxiao_cl[i], CL_EL_layer, CL_EL_Type);
             }
@@ -187,11 +187,11 @@ public class music_manager_elledor_new : MonoBehaviour
     /// Searches the array passed in rather than a music_load one. Clips are queued on Other2 only
     /// while Other2 is idle.
     /// </summary>
-    public static void CL_EL_yinxiao_peiyue(AudioClip[] music_Clip, string language)
+    public static void CL_EL_yinxiao_peiyue(AudioClip[] music_Clip, string suffix)
     {
         for (int i = 0; i < music_Clip.Length; i++)
         {
-            if (music_Clip[i].name == curren_or_last_name + EL_or_CL + language && !AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other2))
+            if (music_Clip[i].name == curren_or_last_name + EL_or_CL + suffix && !AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other2))
             {
                 AudioMgr.Inst.PlayClip(music_Clip[i], AudioMgr.MusicLayer.Other2, AudioMgr.MusicPlayType.Qeuen);
             }
