@@ -15,15 +15,15 @@ public class dapengche_new : MonoBehaviour
     void Start()
     {
         BTFind btf = new BTFind(transform);
-        Transform temp = btf.FindByName("D_shizi", 0);
-        if (temp != null)
+        Transform shizi = btf.FindByName("D_shizi", 0);
+        if (shizi != null)
         {
-            D_shizi = temp.transform.gameObject;
+            D_shizi = shizi.transform.gameObject;
         }
-        Transform temp2 = btf.FindByName("D_dapengche", 0);
-        if (temp2 != null)
+        Transform dapengche = btf.FindByName("D_dapengche", 0);
+        if (dapengche != null)
         {
-            D_dapengche = temp2.transform.gameObject;
+            D_dapengche = dapengche.transform.gameObject;
         }
 
 

@@ -9,11 +9,11 @@ public class ma_niuzai : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        BTFind icon = new BTFind(transform);
-        Transform result_icon = icon.FindByName("ma_niuzai_qiang", MatchCondition.Equals);
-        if (result_icon != null)
+        BTFind btf = new BTFind(transform);
+        Transform qiang_transform = btf.FindByName("ma_niuzai_qiang", MatchCondition.Equals);
+        if (qiang_transform != null)
         {
-            qiang = result_icon.gameObject;
+            qiang = qiang_transform.gameObject;
              qiang.GetComponent<MeshRenderer>().enabled = false;
         }
 

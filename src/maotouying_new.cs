@@ -16,29 +16,29 @@ public class maotouying_new : MonoBehaviour {
 		// "new_maotouying" object; the Find result is not null-checked, so that object must exist.
 		if (AR_Show.VR_Manager == true) {
 
-			BTFind xy = new BTFind (AR_Camera.transform);
+			BTFind btf = new BTFind (AR_Camera.transform);
 			
-			Transform maotouying_Model = xy.FindByName ("maoTouYing_model", 0);
+			Transform maotouying_Model = btf.FindByName ("maoTouYing_model", 0);
 			
 			if (maotouying_Model != null) {
 				maotouying_prefab = maotouying_Model.transform.gameObject;
 			}
 			
-			Transform to_move = xy.FindByName ("To_move", 0);
+			Transform to_move = btf.FindByName ("To_move", 0);
 			
 			if (to_move != null) {
 				To_move = to_move.transform.gameObject;
 			}
 		} else {
-			BTFind xy = new BTFind (AR_maotouying.transform);
+			BTFind btf = new BTFind (AR_maotouying.transform);
 			
-			Transform maotouying_Model = xy.FindByName ("maoTouYing_model", 0);
+			Transform maotouying_Model = btf.FindByName ("maoTouYing_model", 0);
 			
 			if (maotouying_Model != null) {
 				maotouying_prefab = maotouying_Model.transform.gameObject;
 			}
 			
-			Transform to_move = xy.FindByName ("To_move", 0);
+			Transform to_move = btf.FindByName ("To_move", 0);
 			
 			if (to_move != null) {
 				To_move = to_move.transform.gameObject;

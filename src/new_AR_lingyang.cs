@@ -17,12 +17,12 @@ public class new_AR_lingyang : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
         } while (transform.GetChild(0).childCount <= 0);
-        BTFind btf3 = new BTFind(this.transform);
-        Transform xy = btf3.FindByName(this.gameObject.name + "(Clone)");
-        if (xy != null)
+        BTFind btf = new BTFind(this.transform);
+        Transform clone = btf.FindByName(this.gameObject.name + "(Clone)");
+        if (clone != null)
         {
             //给DrawBehaviour脚本传入预设体(展示动画)——行为
-            prefab_Model = xy.transform.gameObject;
+            prefab_Model = clone.transform.gameObject;
             // The added SetBool starts disabled.
             prefab_Model.AddComponent<SetBool>().enabled = false;
             // Handlers are attached only when the clone is found; otherwise show and lost events
