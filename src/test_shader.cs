@@ -3,21 +3,21 @@ using System.Collections;
 
 public class test_shader : MonoBehaviour {
 
-	private Renderer [] testt;
+	private Renderer [] renderers;
 	IEnumerator Start()
 	{
-		testt = this.GetComponentsInChildren<Renderer> ();
+		renderers = this.GetComponentsInChildren<Renderer> ();
 
-		foreach(Renderer i in testt)
+		foreach(Renderer rend in renderers)
 		{
-			if(i.material.shader.name=="Custom/CameraTargetPatch")
+			if(rend.material.shader.name=="Custom/CameraTargetPatch")
 			{
 				// Swapping shaders for one frame and back forces the renderer to refresh.
-				i.material.shader=Shader.Find("12G/Emiision2S");
+				rend.material.shader=Shader.Find("12G/Emiision2S");
 
 				yield return new WaitForEndOfFrame();
 
-				i.material.shader=Shader.Find("Custom/CameraTargetPatch");
+				rend.material.shader=Shader.Find("Custom/CameraTargetPatch");
 			}
 		}
 	}

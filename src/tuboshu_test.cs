@@ -15,24 +15,24 @@ public class tuboshu_test : MonoBehaviour {
     private IEnumerator Start () {
         yield return new WaitForEndOfFrame();
         chuizi = tuboshu_add.chuizi_add;
-        for (int t=0;t<6;t++)
+        for (int i=0;i<6;i++)
         {
-            tuboshu_position[t] = tuboshu_add.objs_pos[t].transform.position;
+            tuboshu_position[i] = tuboshu_add.objs_pos[i].transform.position;
         }
         
 	}
 
     private void Update()
     {
-        for(int a=0;a<6;a++)
+        for(int i=0;i<6;i++)
         {
-            tuboshu_position[a] = tuboshu_add.objs_pos[a].transform.position;
+            tuboshu_position[i] = tuboshu_add.objs_pos[i].transform.position;
         }
         change_time += Time.deltaTime;
         if(change_time>=2)
         {
-            int b = Random.Range(0, 6);
-            this.transform.position = tuboshu_position[b];
+            int index = Random.Range(0, 6);
+            this.transform.position = tuboshu_position[index];
             change_time = 0;
         }
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
