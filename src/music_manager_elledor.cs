@@ -35,10 +35,10 @@ public class music_manager_elledor : MonoBehaviour
         }
     }
 
-    void XQ_onforL(bool b, DIYTrackerHandle d)
+    void XQ_onforL(bool found, DIYTrackerHandle d)
     {
-        // Only a lost event (b false) clears the layer; found events are ignored.
-        if (!b && AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other1))
+        // Only a lost event (found false) clears the layer; found events are ignored.
+        if (!found && AudioMgr.Inst.IsPlaying(AudioMgr.MusicLayer.Other1))
         {
             AudioMgr.Inst.ClearLayer(AudioMgr.MusicLayer.Other1);
         }

@@ -19,9 +19,9 @@ public class music_stop : MonoBehaviour {
 			GetComponentInChildren<ALDEDOR.music_manager>().enabled = true;
 		}
 	}
-	void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
+	void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
 		// Only a lost page (false) disables the music manager; found is ignored here.
-		if(b == false){
+		if(found == false){
 			if(GetComponentInChildren<ALDEDOR.music_manager>()!=null){
 				GetComponentInChildren<ALDEDOR.music_manager>().enabled = false;
 			}

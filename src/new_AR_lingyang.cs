@@ -39,11 +39,11 @@ public class new_AR_lingyang : MonoBehaviour
         }
         music_manager_elledor_new.yinxiao();
     }
-    private void XQ_onforL(bool b, DIYTrackerHandle d)
+    private void XQ_onforL(bool found, DIYTrackerHandle d)
     {
         // false means tracking was lost: hide the card image, drop the effect and reset the
         // animator.
-        if (!b)
+        if (!found)
         {
             //关闭UI显示——积年干果
             AR_Show.lingyang_Texture.SetActive(false);

@@ -45,10 +45,10 @@ namespace ALDEDOR
 			}
 		}
 		/// <summary>
-		/// f is false when the page is lost; the model's tap logic is then turned off.
+		/// found is false when the page is lost; the model's tap logic is then turned off.
 		/// </summary>
-		void onForL(bool f,RalmeVan.DIYTrackerHandle d){
-			if (f == false) {
+		void onForL(bool found,RalmeVan.DIYTrackerHandle d){
+			if (found == false) {
 				prefab_Model.GetComponent<daishu>().enabled = false;
 			}
 		}

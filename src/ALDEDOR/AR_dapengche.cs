@@ -71,10 +71,10 @@ namespace ALDEDOR
         }
 
 
-        void XQ_onforL(bool b, RalmeVan.DIYTrackerHandle d)
+        void XQ_onforL(bool found, RalmeVan.DIYTrackerHandle d)
         {
 
-            if (!b)         //lost
+            if (!found)         //lost
             {
                 // The Animator is null-checked because the model may have no Animator. "New State"
                 // resets it to its idle state.

@@ -43,8 +43,8 @@ namespace ALDEDOR
 			}
 			prefab_Model.GetComponent<daxiang>().enabled = true;
 		}
-		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
-			if(b == false){
+		void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
+			if(found == false){
 				if (this.GetComponentInChildren<Animator> () != null) {
 					this.GetComponentInChildren<Animator> ().CrossFade ("anim0", 0.1f);
 				}

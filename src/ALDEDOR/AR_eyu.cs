@@ -35,8 +35,8 @@ namespace ALDEDOR
 		/// On loss the animal returns to "anim2" and the shared effect object is destroyed; Destroy
 		/// accepts a null reference.
 		/// </summary>
-		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
-			if(b == false)
+		void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
+			if(found == false)
 			{
 				if (this.GetComponentInChildren<Animator> () != null) {
 					this.GetComponentInChildren<Animator> ().CrossFade ("anim2", 0.1f);

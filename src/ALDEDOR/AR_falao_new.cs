@@ -66,9 +66,9 @@ namespace ALDEDOR
                 GetComponentInChildren<Animator>().CrossFade("anim0", 0.0f);
             }
         }
-        private void XQ_onforL(bool b, DIYTrackerHandle d)
+        private void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (!b)
+            if (!found)
             {
                 if (Bengdai != null && Bengdai.GetComponent<AR_falao_obj>() != null)
                 {

@@ -62,9 +62,9 @@ namespace ALDEDOR
             prefab_Model.GetComponent<gongfugou_new>().enabled = true;    
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 if (GetComponentInChildren<Animator>() != null)
                 {

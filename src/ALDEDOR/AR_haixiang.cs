@@ -47,8 +47,8 @@ namespace ALDEDOR
 				music_manager_elledor_new.yinxiao("new_success_jiayou",AudioMgr.MusicLayer.Other2,AudioMgr.MusicPlayType.Loop);
 			}
 		}
-		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
-			if (b == false) {
+		void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
+			if (found == false) {
 				// The model is reset to "New State" when lost so the next show starts fresh.
 				if (this.GetComponentInChildren<Animator> () != null) {
 					this.GetComponentInChildren<Animator> ().CrossFade (

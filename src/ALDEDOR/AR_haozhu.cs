@@ -48,10 +48,10 @@ namespace ALDEDOR
         }
 
         //结束
-        void XQ_onforL(bool b, RalmeVan.DIYTrackerHandle d)
+        void XQ_onforL(bool found, RalmeVan.DIYTrackerHandle d)
         {
             // Only the lost-tracking case resets; regaining tracking goes through Showed.
-            if (!b)
+            if (!found)
             {
                 if (AR_Show.haoZhu_Image != null)
                 {

@@ -34,8 +34,8 @@ namespace ALDEDOR
 		/// <summary>
 		/// Only resets the animator on loss; no sound or effects are stopped.
 		/// </summary>
-		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
-			if(b == false)
+		void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
+			if(found == false)
 			{		if (this.GetComponentInChildren<Animator> () != null) {
 					this.GetComponentInChildren<Animator> ().CrossFade ("New State", 0.1f);
 				}

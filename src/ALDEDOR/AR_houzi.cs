@@ -103,9 +103,9 @@ namespace ALDEDOR
                 taozi_new.SetActive(false);
             }
         }
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 // Null-checked because tracking can be lost before Start has found the model.
                 if (prefab_Model != null && prefab_Model.GetComponent<houzi>() != null)

@@ -45,9 +45,9 @@ namespace ALDEDOR
             StartCoroutine(anim_wait.wait(gameObject));
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 if (prefab_Model.GetComponentInChildren<Animator>() != null)
                 {

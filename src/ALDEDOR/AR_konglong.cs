@@ -53,10 +53,10 @@ namespace ALDEDOR
             // Assumes KongLong_scripts was found; it is not null-checked here.
             KongLong.GetComponent<konglong_new>().enabled = true;
         }
-        private void XQ_onforL(bool b, DIYTrackerHandle d)
+        private void XQ_onforL(bool found, DIYTrackerHandle d)
         {           
             // A false flag means tracking was lost, so the effect is removed and the scripts stop.
-            if (!b)
+            if (!found)
             {
                 isshowed = false;
                 if(KongLong.GetComponent<konglong_new>() != null)

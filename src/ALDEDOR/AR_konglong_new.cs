@@ -40,9 +40,9 @@ namespace ALDEDOR
             prefab_Model.GetComponent<Animator>().SetTrigger("konglong");
         }
 
-        private void XQ_onforL(bool b, DIYTrackerHandle d)
+        private void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if(!b)
+            if(!found)
             {
                 prefab_Model.GetComponentInChildren<kong_test>().enabled = false;
                 // The shared effect object is destroyed on loss so it does not persist over the

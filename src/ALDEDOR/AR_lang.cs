@@ -116,9 +116,9 @@ namespace ALDEDOR
 
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 if (prefab_Model.GetComponent<hongtailang>() != null)
                 {

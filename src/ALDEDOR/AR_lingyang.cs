@@ -56,9 +56,9 @@ namespace ALDEDOR
             StartCoroutine(waitdd());
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 prefab_Model.GetComponent<lingyang>().enabled = false;
                 AR_Show.lingyang_Texture.SetActive(false);

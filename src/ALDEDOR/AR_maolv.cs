@@ -69,9 +69,9 @@ namespace ALDEDOR
             }
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 Destroy(Texiao);
                 if (GetComponentInChildren<Animator>() != null)

@@ -60,9 +60,9 @@ namespace ALDEDOR
             prefab_Model.GetComponent<maotouying_new>().enabled = true;
         }
 
-        private void XQ_onforL(bool b, DIYTrackerHandle d)
+        private void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (!b)
+            if (!found)
             {
                 // The shared effect is destroyed on loss before the script stops.
                 Destroy(maoTouYing_texiao.Texiao);

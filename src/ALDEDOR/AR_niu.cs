@@ -61,9 +61,9 @@ namespace ALDEDOR
         }
 
         //结束
-        void XQ_onforL(bool b, RalmeVan.DIYTrackerHandle d)
+        void XQ_onforL(bool found, RalmeVan.DIYTrackerHandle d)
         {
-            if (!b)
+            if (!found)
             {
                 // The win and lose buttons are restored and the canvas hidden only when the cowboy
                 // behaviour exists, so a later recognition starts with both buttons available.

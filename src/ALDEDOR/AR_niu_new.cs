@@ -73,12 +73,12 @@ namespace ALDEDOR
         /// <summary>
         /// 检测物体消失
         /// </summary>
-        /// <param name="b">Bool.</param>
+        /// <param name="found">Bool.</param>
         /// <param name="d">D.</param>
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
             // Only the lost case is handled; regaining tracking is left to Showed.
-            if (!b)
+            if (!found)
             {
                 if (AR_Show.VR_Manager == false)
                 {

@@ -32,8 +32,8 @@ namespace ALDEDOR
 		{
 			prefab_Model.GetComponent<songshu_new>().enabled = true;
 		}
-		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
-			if (b == false) {
+		void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
+			if (found == false) {
 				// An instant fade back to "New State" on loss so the next show starts from rest.
 				if (this.GetComponentInChildren<Animator> () != null) {
 					this.GetComponentInChildren<Animator> ().CrossFade ("New State", 0.000f);

@@ -47,8 +47,8 @@ namespace ALDEDOR
 			tihu_up.GetComponentInChildren<Animator> ().CrossFade( "anim1",0.0f);
 			prefab_Model.GetComponentInChildren<tihu_new>().enabled = true;
 		}
-		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
-			if (b == false) {
+		void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
+			if (found == false) {
 				if (this.GetComponentInChildren<Animator> () != null) {
 					this.GetComponentInChildren<Animator> ().CrossFade ("New State", 0.1f);
 				}

@@ -58,9 +58,9 @@ namespace ALDEDOR
             music_manager_elledor_new.CL_EL("_CL_0");
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 // Looks only under the model, not the whole card.
                 if (prefab_Model.GetComponentInChildren<Animator>() != null)

@@ -52,8 +52,8 @@ namespace ALDEDOR
 			this.GetComponentInChildren<Animator> ().CrossFade ("anim0", 0.1f);
 		}
 
-		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
-			if (b == false) {
+		void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
+			if (found == false) {
 				if (prefab_Model.GetComponent<wugui_paodao> () != null) {
 					prefab_Model.GetComponent<wugui_paodao>().enabled = false;
 				}

@@ -58,9 +58,9 @@ namespace ALDEDOR
             prefab_Model.GetComponent<xiaomao>().enabled = true;
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 // Null-checked so a model without an animator doesn't throw here.
                 if (prefab_Model.GetComponentInChildren<Animator>() != null)

@@ -56,9 +56,9 @@ namespace ALDEDOR
             if (xiong_add_texiao != null) xiong_add_texiao.GetComponent<ElleDor_XiongDa_texiao>().enabled = true;
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 if (GetComponentInChildren<Animator>() != null)
                 {

@@ -70,9 +70,9 @@ namespace ALDEDOR
         }
 
         //结束
-        void XQ_onforL(bool b, RalmeVan.DIYTrackerHandle d)
+        void XQ_onforL(bool found, RalmeVan.DIYTrackerHandle d)
         {
-            if (!b)
+            if (!found)
             {
 
                 if (prefab_Model.GetComponent<xiyi_add>() != null)

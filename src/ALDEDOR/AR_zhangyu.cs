@@ -47,8 +47,8 @@ namespace ALDEDOR
 			}
 			prefab_Model.GetComponent<zhangyu>().enabled = true;
 		}
-		void XQ_onforL(bool b,RalmeVan.DIYTrackerHandle d){
-			if(b == false){
+		void XQ_onforL(bool found,RalmeVan.DIYTrackerHandle d){
+			if(found == false){
 				// Clears the effect object held in zhangyu's static field before the component is
 				// turned off.
 				GameObject.Destroy (zhangyu.Texiao);

@@ -65,9 +65,9 @@ namespace ALDEDOR
             prefab_Model.GetComponent<zhu_new>().enabled = true;
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
-            if (b == false)
+            if (found == false)
             {
                 if (GetComponentInChildren<Animator>() != null)
                 {

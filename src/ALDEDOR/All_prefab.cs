@@ -36,10 +36,10 @@ namespace ALDEDOR
 
         }
 
-        void XQ_onforL(bool b, DIYTrackerHandle d)
+        void XQ_onforL(bool found, DIYTrackerHandle d)
         {
             // Found events need no work here, because Showed already enabled the components.
-            if (b == false&&gameObject!=null)
+            if (found == false&&gameObject!=null)
             {
                 if (GetComponentInChildren<Move1>() != null)
                 {

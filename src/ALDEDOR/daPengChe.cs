@@ -25,9 +25,9 @@ namespace ALDEDOR
 
         }
 
-        void XQ_onForL(bool b, RalmeVan.DIYTrackerHandle d)
+        void XQ_onForL(bool found, RalmeVan.DIYTrackerHandle d)
         {
-            if(!b)
+            if(!found)
             {
                 GetComponentInChildren<Animator>().CrossFade("anim2", 0.1f);
                 shizi.GetComponentInChildren<Animator>().CrossFade("shiZi_anim1", 0.1f);

@@ -211,13 +211,13 @@ namespace RalmeVan
             return arCamera;
         }
 
-        public static bool[] CheckARInRect(ImageTargetAbstractBehaviour tacker, Rect rect)
+        public static bool[] CheckARInRect(ImageTargetAbstractBehaviour tracker, Rect rect)
         {
             Camera cam = FindARC();
-            Vector2 v21 = cam.WorldToScreenPoint(tacker.transform.TransformPoint(LT));
-            Vector2 v22 = cam.WorldToScreenPoint(tacker.transform.TransformPoint(TR));
-            Vector2 v23 = cam.WorldToScreenPoint(tacker.transform.TransformPoint(RB));
-            Vector2 v24 = cam.WorldToScreenPoint(tacker.transform.TransformPoint(BL));
+            Vector2 v21 = cam.WorldToScreenPoint(tracker.transform.TransformPoint(LT));
+            Vector2 v22 = cam.WorldToScreenPoint(tracker.transform.TransformPoint(TR));
+            Vector2 v23 = cam.WorldToScreenPoint(tracker.transform.TransformPoint(RB));
+            Vector2 v24 = cam.WorldToScreenPoint(tracker.transform.TransformPoint(BL));
 
             bool[] result = new bool[] {
                 myTools.Vector2IsInRect(rect, v21),
