@@ -60,7 +60,7 @@ namespace RalmeVan
                 DIYTrackerHandle.SetChildrenVisiable(obj, false);
             };
 
-            AudioMgr dzz = AudioMgr.Inst;
+            _ = AudioMgr.Inst;
         }
 
         void Start()
