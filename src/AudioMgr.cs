@@ -206,7 +206,7 @@ public class AudioMgr : MonoBehaviour
                     audioSourceLayers[i].Play();
                     // A looping source never stops playing, so nothing queued after it on that
                     // layer starts until ClearLayer stops it.
-                    audioSourceLayers[i].loop = CQ5[i].type == MusicPlayType.Loop || CQ5[i].type == MusicPlayType.QeuenLoop ? true : false;
+                    audioSourceLayers[i].loop = CQ5[i].type == MusicPlayType.Loop || CQ5[i].type == MusicPlayType.QeuenLoop;
 
                 }
                 else
